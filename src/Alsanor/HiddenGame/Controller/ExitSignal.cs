@@ -1,0 +1,12 @@
+using strange.extensions.signal.impl;
+
+namespace Alsanor.HiddenGame.Controller
+{
+    /// <summary>
+    /// A signal with no payload.
+    /// </summary>
+    public class ExitSignal : Signal
+    {
+
+    }
+}

@@ -1,0 +1,11 @@
+using strange.extensions.signal.impl;
+
+namespace Alsanor.HiddenGame.Controller
+{
+    /// <summary>
+    /// A signal with no payload.
+    /// </summary>
+    public class LoadMainMenuSceneSignal : Signal
+    {
+    }
+}

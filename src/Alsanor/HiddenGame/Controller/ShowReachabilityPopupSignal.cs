@@ -1,0 +1,11 @@
+using strange.extensions.signal.impl;
+
+namespace Alsanor.HiddenGame.Controller
+{
+    /// <summary>
+    /// Carries a single bool.
+    /// </summary>
+    public class ShowReachabilityPopupSignal : Signal<bool>
+    {
+    }
+}

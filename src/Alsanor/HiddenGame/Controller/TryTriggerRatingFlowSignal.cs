@@ -1,0 +1,10 @@
+using strange.extensions.signal.impl;
+
+namespace Alsanor.HiddenGame.Controller
+{
+    /// <summary>
+    /// A signal with no payload.
+    /// </summary>
+    public class TryTriggerRatingFlowSignal : Signal
+    { }
+}

@@ -1,0 +1,12 @@
+namespace Alsanor.HiddenGame.Model.Player
+{
+  /// <summary>
+  /// Player's answer to the app rating prompt.
+  /// </summary>
+  public enum RateApp
+  {
+    Yes,
+    Later,
+    No
+  }
+}

@@ -1,0 +1,26 @@
+namespace Alsanor.HiddenGame.Model.Player.Setting
+{
+	public class Clue : Item, IdBased, EpisodeObject, IItem
+	{
+        public Clue() : base()
+        {
+        }
+
+        public Clue(Episode episode) : base(episode)
+        {
+        }
+
+        public Clue(Episode episode, string id)
+            : base(episode, id)
+        {
+        }
+
+		/// <summary>
+		/// AnimationType is not serialized, so after loading it is Photo.
+		/// </summary>
+		public enum ClueAnimationType { Photo, MGlass };
+		
+		[LitJson.JsonIgnore]
+		public ClueAnimationType AnimationType { get; set; }
+	}
+}

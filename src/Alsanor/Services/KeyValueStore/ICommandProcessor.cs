@@ -1,0 +1,10 @@
+namespace Alsanor.Services.KeyValueStore
+{
+	public interface ICommandProcessor
+	{
+		/// <summary>
+		/// Returns a bool, so callers can tell handled commands from unhandled ones.
+		/// </summary>
+		bool ProcessCommand(SbsCommand command);
+	}
+}

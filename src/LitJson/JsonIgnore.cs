@@ -1,0 +1,18 @@
+using System;
+
+namespace LitJson
+{
+  [AttributeUsage(AttributeTargets.Property | AttributeTargets.Field)]
+  public class JsonIgnore : Attribute 
+  {
+    public JsonIgnoreWhen Usage { get; private set; }
+     
+    /// <summary>
+    /// By default the member is skipped both when serializing and deserializing.
+    /// </summary>
+    public JsonIgnore(JsonIgnoreWhen usage = JsonIgnoreWhen.Serializing | JsonIgnoreWhen.Deserializing) 
+    {
+      Usage = usage;
+    }
+  }
+}

@@ -1,0 +1,17 @@
+using System;
+using System.Reflection;
+
+namespace LitJson
+{
+	/// <summary>
+	/// Cached reflection data for one member; IsField tells whether Info is a field or a property.
+	/// </summary>
+	internal struct PropertyMetadata
+	{
+		public MemberInfo Info;
+		public bool       IsField;
+		public Type       Type;
+		public JsonIgnoreWhen Ignore;
+	}
+	public delegate IJsonWrapper WrapperFactory();
+}
