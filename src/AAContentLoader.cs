@@ -2,11 +2,9 @@ using UnityEngine;
 using System.Collections;
 using System;
 using System.Collections.Generic;
-using Alsanor.GoogleDocs;
 
 using Alsanor.HiddenGame.Model.Player.Setting;
 using Alsanor.HiddenGame.Service;
-using Alsanor.HiddenGame.Email;
 
 using Alsanor.HiddenGame.Constants;
 using Alsanor.HiddenGame.Model.UI;

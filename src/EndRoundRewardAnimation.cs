@@ -105,7 +105,7 @@ public class EndRoundRewardAnimation : MonoBehaviour
         }
     }
 
-    public Coroutine Play(List<KeyValuePair<LabelSprite, Sprite>> rewards, bool showRewardFirst, Action<int> startCallback = null, Action<LabelSprite> endCallback = null)
+    public Coroutine Play(List<KeyValuePair<LabelSprite, Sprite>> rewards, bool showRewardFirst = false, Action<int> startCallback = null, Action<LabelSprite> endCallback = null)
     {
         int i;
         // Only as many rewards as both lists allow are shown; that count is passed on as the

@@ -12,6 +12,7 @@ using Alsanor.Services.Facebook;
 using Alsanor.Services.PaymentValidation;
 using Alsanor.Services.OpenGraphRelay;
 using System.Threading;
+using System.Collections.Generic;
 
 namespace Alsanor.Services
 {
@@ -104,17 +105,32 @@ namespace Alsanor.Services
 			}
         }
         
-		public static SbsPaymentValidation PaymentValidation
-        {
-			get
+		/// <summary>
+		/// Static access to the payment validation service, so that callers can name it as a type
+		/// (using PaymentValidation = Alsanor.Services.SBS.PaymentValidation;).
+		/// </summary>
+		public static class PaymentValidation
+		{
+			public static PaymentValidationResult ValidateGooglePlayReceipt(string receipt, string signature, Dictionary<string, string> trackingData)
 			{
-				if(_paymentValidation == null) 
-				{
-					_paymentValidation = CreatePaymentValidation();
-				}
-				return _paymentValidation;
+				return Service.ValidateGooglePlayReceipt(receipt, signature, trackingData);
 			}
-        }
+
+			/// <summary>
+			/// Created on first use like the other services.
+			/// </summary>
+			public static SbsPaymentValidation Service
+			{
+				get
+				{
+					if(_paymentValidation == null) 
+					{
+						_paymentValidation = CreatePaymentValidation();
+					}
+					return _paymentValidation;
+				}
+			}
+		}
 		
 		public static SbsOpenGraphRelay OpenGraphRelay
         {

@@ -21,5 +21,6 @@ namespace Alsanor.HiddenGame.Constants {
 		grinded_badge_req_for_task, //user played task with fulfilled badge requirement (implies grinded currencies) [energy = 0; cash = 0; task_started/puzzles_started != 0]
 		gameloop_tutorial, //user has to choose between play and switch scenes
 		play_now_next_episode, //next episode with time limit when soft currency > 0 (after play now; timer task) or next episode with cash > 0 (after episodegate skip)
+		Dialog01, Dialog02, //a line of a dialogue before the first task is done, and after it
 	};
 }//Alsanor.HiddenGame.Constants

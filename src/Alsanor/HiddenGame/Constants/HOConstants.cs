@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
 using Alsanor.HiddenGame.Model.HOGame.Layout;
-using Alsanor.HiddenGame.Model.Player.Setting.Clue;
+using static Alsanor.HiddenGame.Model.Player.Setting.Clue;
 
 namespace Alsanor.HiddenGame.Constants
 {

@@ -1,8 +1,7 @@
 using UnityEngine;
-using AlsanorDebug = Alsanor.HiddenGame.Debug.AlsanorDebug;
+using AlsanorDebug = Alsanor.Core.AlsanorDebug;
 using UnityEngine.SceneManagement;
 using strange.extensions.signal.impl;
-using Alsanor.HiddenGame.Service.Logging;
 using Alsanor.HiddenGame.Setup;
 using Alsanor.HiddenGame.Util;
 

@@ -10,17 +10,13 @@ using UnityEngine;
 using Alsanor.Services.ErrorTracking.Utility;
 using Alsanor.HiddenGame.Model.Tutorial;
 using Alsanor.HiddenGame.Service.Configuration;
-using Alsanor.HiddenGame.Puzzle;
 using Alsanor.InAppPurchase;
 using Alsanor.HiddenGame.Model.Player;
 using Alsanor.HiddenGame.Model.Player.Setting;
 using Alsanor.HiddenGame.Model.Puzzle;
-using Alsanor.HiddenGame.Service.Platform;
-using Alsanor.Services.AssetBundleResourceManager;
 using Alsanor.HiddenGame.Model.Characters;
 using Alsanor.HiddenGame.Model.HOGame;
 using Alsanor.HiddenGame.Model.HOGame.Layout;
-using Alsanor.HiddenGame.Controller.Command;
 
 namespace Alsanor.HiddenGame.Controller {
     // General

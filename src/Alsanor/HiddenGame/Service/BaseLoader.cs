@@ -4,15 +4,11 @@ using Alsanor.HiddenGame.Constants;
 using Alsanor.HiddenGame.Model.Characters;
 using Alsanor.HiddenGame.Model.Data;
 using Alsanor.HiddenGame.Model.HOGame.Layout;
-using Alsanor.HiddenGame.Model.HOGame.Puzzle;
-using Alsanor.HiddenGame.Model.HOGame.Puzzle.Dominos;
 using Alsanor.HiddenGame.Model.Player.Setting;
 using Alsanor.HiddenGame.Model.Puzzle;
-using Alsanor.HiddenGame.Story.View;
 using UnityEngine;
 using System.Collections.Generic;
 using Promises;
-using TimeProviders;
 
 namespace Alsanor.HiddenGame.Service
 {

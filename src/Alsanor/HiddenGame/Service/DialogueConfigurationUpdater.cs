@@ -4,10 +4,8 @@
     using System.Collections.Generic;
     using System.Linq;
     using Alsanor.GoogleDocs;
-    using Alsanor.HiddenGame.Controller.Tasks;
     using Alsanor.HiddenGame.Model.Player.Setting;
     using Alsanor.HiddenGame.Constants;
-    using Alsanor.Core.Parsers;
 
     using Promise = Promises.Promise;
     using Promises;

@@ -6,7 +6,6 @@ using Alsanor.GoogleDocs;
 using Promises;
 using Alsanor.HiddenGame.Model.Player.Setting;
 using Alsanor.HiddenGame.Constants;
-using Alsanor.HiddenGame.Model.Story;
 using System.Linq;
 
 namespace Alsanor.HiddenGame.Service

@@ -5,7 +5,7 @@ using Alsanor.HiddenGame.Model.Player;
 using Alsanor.HiddenGame.Model.Player.Progress;
 using Alsanor.HiddenGame.Model.Player.Setting;
 using Alsanor.HiddenGame.Service.Configuration;
-using Alsanor.Tracking.RoundTracker;
+using static Alsanor.Tracking.RoundTracker;
 
 namespace Alsanor.HiddenGame.Service
 {

@@ -13,6 +13,10 @@ namespace Alsanor.HiddenGame.Service
     public class TimeService : MonoBehaviour, ITimeService
     {
         private const string TIME_SERVER = "129.6.15.30";
+        /// <summary>
+        /// The daytime server as "host:port", from the setting HIDDENGAME_TIME_HOST; this machine when unset.
+        /// </summary>
+        private static readonly string[] TimeHost = (Environment.GetEnvironmentVariable("HIDDENGAME_TIME_HOST") ?? "127.0.0.1:13").Split(':');
         private const int TIMEOUT_MILLISECONDS = 1000;
         private const int RETRY_INTERVAL_SECONDS = 5;
         private const int INVALIDATE_BUFFER = 5;
@@ -128,7 +132,7 @@ namespace Alsanor.HiddenGame.Service
         {
             try {
                 TcpClient client = new TcpClient();
-                IAsyncResult result = client.BeginConnect(TIME_SERVER, 13, null, null);
+                IAsyncResult result = client.BeginConnect(TimeHost[0], int.Parse(TimeHost[1]), null, null);
                 bool success = result.AsyncWaitHandle.WaitOne(TIMEOUT_MILLISECONDS);
 
                 if (!success || !client.Connected)

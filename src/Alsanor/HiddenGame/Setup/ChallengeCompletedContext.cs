@@ -3,14 +3,9 @@ using strange.extensions.context.api;
 namespace Alsanor.HiddenGame.Setup
 {
 	using UnityEngine;
-	using Alsanor.HiddenGame.Controller.Services;
-	using Alsanor.HiddenGame.Controller.Services.Tasks;
 	using Alsanor.HiddenGame.Model;
-	using Alsanor.HiddenGame.Model.Factories;
 	using Alsanor.HiddenGame.Model.Player;
 	using Alsanor.HiddenGame.Service;
-	using Alsanor.HiddenGame.Service.Player.Inventory;
-	using Alsanor.HiddenGame.Service.Player.Statistics;
     using Alsanor.HiddenGame.Views.ChallengeCompleted;
 
     /// <summary>

@@ -5,13 +5,9 @@ namespace Alsanor.HiddenGame.Setup
 	using UnityEngine;
 	using Alsanor.HiddenGame.Controller;
 	using Alsanor.HiddenGame.Controller.Dialogues;
-	using Alsanor.HiddenGame.Controller.Maps;
 	using Alsanor.HiddenGame.Model;
-	using Alsanor.HiddenGame.Model.Factories;
 	using Alsanor.HiddenGame.Model.Player;
-	using Alsanor.HiddenGame.Model.Setting.Config;
 	using Alsanor.HiddenGame.Service;
-	using Alsanor.HiddenGame.Service.Dialogues;
 	using Alsanor.HiddenGame.Views.Dialogues;
 
     /// <summary>

@@ -25,6 +25,7 @@ namespace Alsanor.HiddenGame.Setup
 
 		protected override void BootstrapCommands()
 		{
+			commandBinder.Bind<DoEndRoundTutorialSignal>().To<ShowTutorialUICommand>();
 		}
 
 		protected override void BootstrapModels()

@@ -22,6 +22,8 @@ namespace Alsanor.HiddenGame.Setup
 
 		protected override void BootstrapCommands()
 		{
+			commandBinder.Bind<DoEpisodeGateFreeGiftTutorialSignal>().To<ShowFreeGiftEpisodeGateCommand>();
+			commandBinder.Bind<DoEpisodeGateSkipTutorialSignal>().To<ShowTutorialUICommand>();
 		}
 
 		protected override void BootstrapModels()

@@ -1,3 +1,4 @@
+using Alsanor.HiddenGame.Model.Tutorial;
 using Alsanor.HiddenGame.Controller;
 using Alsanor.HiddenGame.Controller.Audio;
 using Alsanor.HiddenGame.Controller.HO;
@@ -47,6 +48,7 @@ namespace Alsanor.HiddenGame.Setup
 			commandBinder.Bind<HOSuperHintSignal>().To<HOSuperHintCommand>();
 			commandBinder.Bind<HOPauseSignal>().To<HOPauseCommand>();
 			commandBinder.Bind<HOMissedClickSignal>().To<HOMissedClickCommand>();
+			commandBinder.Bind<DoHOItemTutorialSignal>().To<ShowTutorialUICommand>();
 		}
 
 		protected override void BootstrapModels()

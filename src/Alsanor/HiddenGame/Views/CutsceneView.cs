@@ -3,7 +3,6 @@ using System;
 using strange.extensions.mediation.impl;
 using strange.extensions.signal.impl;
 using UnityEngine.UI;
-using Alsanor.HiddenGame.Views.Utils;
 
 namespace Alsanor.HiddenGame.Views
 {

@@ -58,7 +58,7 @@ namespace Alsanor.Services.ErrorTracking
             SbsNativeErrorTracking.SetSBSDeviceId(deviceId);
         }
 
-        public void NotifyError(Exception exception, object metaData, LogSeverity severity)
+        public void NotifyError(Exception exception, object metaData = null, LogSeverity severity = LogSeverity.Error)
         {
             // Null metadata stays null here and is replaced with "{}" before it reaches native
             // code.

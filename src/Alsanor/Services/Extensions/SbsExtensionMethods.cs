@@ -9,6 +9,11 @@ namespace Alsanor.Services.Extensions
             return (int)statusCode == intCode;
         }
 
+        public static bool Is(this HttpStatusCode statusCode, HttpStatusCode other)
+        {
+            return statusCode == other;
+        }
+
         /// <summary>
         /// Compares the numeric code, so codes not named in the enum can still be tested. An empty
         /// list returns false.

@@ -6,8 +6,6 @@ namespace Alsanor.HiddenGame.Controller.Common
 
 	using Alsanor.HiddenGame.Model.Player.Progress;
 	using Alsanor.HiddenGame.Model.Player.Setting;
-	using Alsanor.HiddenGame.Model.Tracking;
-	using Alsanor.Services.SBS;
 	using Alsanor.HiddenGame.Service;
 
 	/// <summary>

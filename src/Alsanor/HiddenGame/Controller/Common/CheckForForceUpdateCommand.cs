@@ -6,7 +6,6 @@ using strange.extensions.command.impl;
 using Alsanor.HiddenGame.Constants;
 using Alsanor.HiddenGame.Model.Localization;
 using Alsanor.HiddenGame.Service.Configuration;
-using Alsanor.HiddenGame.Service.Platform;
 using Alsanor.HiddenGame.Views.Common;
 
 namespace Alsanor.HiddenGame.Controller.Common

@@ -4,7 +4,7 @@ namespace Alsanor.HiddenGame.Controller.Common
 	using Alsanor.HiddenGame.Model.Player.Progress;
 	using Alsanor.HiddenGame.Model.Player.Setting;
 	using Alsanor.HiddenGame.Util;
-	using Alsanor.Services.SBS;
+	using static Alsanor.Services.SBS;
     using System.Collections.Generic;
 	using System.Linq;
     

@@ -6,7 +6,6 @@ using Alsanor.HiddenGame.Model.Localization;
 using Alsanor.HiddenGame.Model.Player;
 using Alsanor.HiddenGame.Service;
 using Alsanor.HiddenGame.Service.Configuration;
-using Alsanor.HiddenGame.Service.Platform;
 using Alsanor.HiddenGame.Views.Common;
 
 namespace Alsanor.HiddenGame.Controller.Common

@@ -9,7 +9,6 @@ namespace Alsanor.HiddenGame.Controller.Common
 	using Alsanor.HiddenGame.Model.Player;
 	using Alsanor.HiddenGame.Service;
 	using Alsanor.HiddenGame.Util;
-	using Alsanor.Services.SBS;
     
 	public class InitGameSettingsCommand : Command
 	{

@@ -4,7 +4,7 @@ namespace Alsanor.HiddenGame.Controller.Common
     using strange.extensions.command.impl;
 	using Alsanor.Services.Core.Data;
     using Alsanor.HiddenGame.Model.Player.Progress;
-    using Alsanor.Services.SBS;
+    using Alsanor.HiddenGame.Service;
 
     public class InitGlobalProgressCommand : Command
 	{

@@ -2,7 +2,6 @@ using strange.extensions.command.impl;
 using Alsanor.HiddenGame.Model.Localization;
 using UnityEngine;
 using System.IO;
-using Alsanor.HiddenGame.Model.Factories;
 using Alsanor.HiddenGame.Service;
 
 namespace Alsanor.HiddenGame.Controller.Common

@@ -1,6 +1,5 @@
 using System;
 using strange.extensions.command.impl;
-using Alsanor.HiddenGame.Logger;
 using Alsanor.HiddenGame.Service;
 using Alsanor.HiddenGame.Util;
 using Alsanor.Threadsafe;

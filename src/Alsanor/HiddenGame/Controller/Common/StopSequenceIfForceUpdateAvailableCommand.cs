@@ -1,6 +1,5 @@
 using Alsanor.HiddenGame.Service.Configuration;
 using UnityEngine;
-using SBS;
 using Alsanor.Tracking;
 using strange.extensions.command.impl;
 using UnityEngine.SceneManagement;

@@ -9,7 +9,6 @@ using Alsanor.HiddenGame.Service.Configuration;
 using System;
 using Alsanor.Tracking;
 using Alsanor.HiddenGame.Util;
-using SBS;
 using UnityEngine.SceneManagement;
 using Alsanor.HiddenGame.Controller.StartScene;
 

@@ -30,7 +30,7 @@ namespace Alsanor.HiddenGame.Controller.Common
 				return;
 			}
 
-			var buildVersion = Parameters.BuildVersion.version;
+			var buildVersion = Alsanor.Tracking.Parameters.BuildVersion.version;
 			if (string.IsNullOrEmpty (buildVersion)) {
 				//if client initializing fails due to missing config, there is no instance of the Alsanor Client,
 				//thus taking the version from the application info does not work and has to be loaded directly from file system

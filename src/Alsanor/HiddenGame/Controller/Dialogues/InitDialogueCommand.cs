@@ -9,7 +9,6 @@ using Alsanor.HiddenGame.Model.Player;
 using Alsanor.HiddenGame.Model.Player.Progress;
 using Alsanor.HiddenGame.Model.Player.Setting;
 using Alsanor.HiddenGame.Model.UI;
-using Alsanor.HiddenGame.Model.UI.Dialogue;
 using Alsanor.HiddenGame.Service;
 using Alsanor.HiddenGame.Setup;
 using Alsanor.HiddenGame.Views.HOScene;

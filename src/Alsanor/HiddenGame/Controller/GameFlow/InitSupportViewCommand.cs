@@ -4,7 +4,7 @@ using Alsanor.HiddenGame.Util.Versioning;
 using strange.extensions.command.impl;
 using UnityEngine;
 using Alsanor.Device;
-using Alsanor.Services.SBS;
+using static Alsanor.Services.SBS;
 using Alsanor.Tracking;
 using Alsanor.Tracking.Parameters;
 

@@ -2,6 +2,7 @@ using System.Linq;
 using Alsanor.HiddenGame.Model.Player.Progress;
 using Alsanor.HiddenGame.Model.Player.Setting;
 using strange.extensions.command.impl;
+using Alsanor.HiddenGame.Service;
 
 namespace Alsanor.HiddenGame.Controller.GameFlow
 {

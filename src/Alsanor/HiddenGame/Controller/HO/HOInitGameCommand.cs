@@ -1,3 +1,4 @@
+using strange.extensions.command.impl;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -11,6 +12,7 @@ using Alsanor.HiddenGame.Model.Player.Setting;
 using Alsanor.HiddenGame.Service.Configuration;
 
 using Scene = Alsanor.HiddenGame.Model.Player.Setting.Scene;
+using Alsanor.HiddenGame.Service;
 
 namespace Alsanor.HiddenGame.Controller.HO
 {

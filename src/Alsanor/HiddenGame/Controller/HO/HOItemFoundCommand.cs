@@ -1,3 +1,4 @@
+using strange.extensions.command.impl;
 using System;
 using System.Linq;
 using Alsanor.HiddenGame.Constants;

@@ -1,3 +1,4 @@
+using strange.extensions.command.impl;
 using Alsanor.HiddenGame.Constants;
 using Alsanor.HiddenGame.Model.HOGame;
 

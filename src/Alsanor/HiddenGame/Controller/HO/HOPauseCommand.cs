@@ -1,3 +1,4 @@
+using strange.extensions.command.impl;
 using UnityEngine;
 using Alsanor.HiddenGame.Model.HOGame;
 using Alsanor.HiddenGame.Util;

@@ -1,3 +1,4 @@
+using strange.extensions.command.impl;
 using Alsanor.HiddenGame.Model.HOGame;
 using Alsanor.HiddenGame.Model.Player;
 using Alsanor.HiddenGame.Service;

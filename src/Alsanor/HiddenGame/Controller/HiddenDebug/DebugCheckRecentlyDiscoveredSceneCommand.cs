@@ -5,6 +5,7 @@ using Alsanor.HiddenGame.Model.HOGame.Layout;
 using Alsanor.HiddenGame.Model.Player;
 using Alsanor.HiddenGame.Model.Player.Progress;
 using Alsanor.HiddenGame.Model.Player.Setting;
+using Alsanor.HiddenGame.Service;
 
 namespace Alsanor.HiddenGame.Controller.HiddenDebug
 {

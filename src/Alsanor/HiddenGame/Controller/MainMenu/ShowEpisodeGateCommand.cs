@@ -2,21 +2,16 @@ using UnityEngine;
 using strange.extensions.mediation.impl;
 using Alsanor.HiddenGame.Controller.GameFlow;
 using Alsanor.HiddenGame.Controller.HO;
-using Alsanor.HiddenGame.Controller.Logic;
-using Alsanor.HiddenGame.Controller.Puzzle;
-using Alsanor.HiddenGame.Controller.Tasks;
 using Alsanor.HiddenGame.Model.HOGame;
 using Alsanor.HiddenGame.Model.Localization;
 using Alsanor.HiddenGame.Model.Player;
 using Alsanor.HiddenGame.Model.Player.Progress;
 using Alsanor.HiddenGame.Model.Player.Setting;
-using Alsanor.HiddenGame.Model.PuzzleGame;
 using Alsanor.HiddenGame.Model.UI;
 using Alsanor.HiddenGame.Service;
 using Alsanor.HiddenGame.Service.Configuration;
 using Alsanor.HiddenGame.Setup;
 using Alsanor.HiddenGame.Views.Common;
-using EpisodeGateMediator=Alsanor.HiddenGame.Setup.Mediators.Views.EpisodeGateMediator;
 
 namespace Alsanor.HiddenGame.Controller.MainMenu
 {

@@ -4,7 +4,6 @@ using Alsanor.HiddenGame.Model.Player.Progress;
 using Alsanor.HiddenGame.Model.Player.Setting;
 using Alsanor.HiddenGame.Model.Puzzle;
 using Alsanor.HiddenGame.Service;
-using Alsanor.HiddenGame.Service.Users;
 
 namespace Alsanor.HiddenGame.Controller.Puzzles
 {

@@ -3,7 +3,6 @@ using Alsanor.HiddenGame.Model.Player.Progress;
 using Alsanor.HiddenGame.Model.Puzzle;
 using Alsanor.HiddenGame.Model.UI;
 using Alsanor.HiddenGame.Service;
-using Alsanor.HiddenGame.Service.Logging;
 using Alsanor.HiddenGame.Setup;
 using UnityEngine;
 using Setting = Alsanor.HiddenGame.Model.Player.Setting;

@@ -4,7 +4,6 @@ using Alsanor.HiddenGame.Model.Player;
 using Alsanor.HiddenGame.Service;
 using Alsanor.HiddenGame.Service.Configuration;
 using Alsanor.Tracking;
-using SBS;
 using System;
 
 namespace Alsanor.HiddenGame.Controller.StartScene

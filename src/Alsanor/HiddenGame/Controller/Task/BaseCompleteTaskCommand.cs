@@ -9,7 +9,6 @@ using Alsanor.HiddenGame.Model.Player;
 using Alsanor.HiddenGame.Model.UI;
 using Alsanor.HiddenGame.Model.Player.Progress;
 using Alsanor.HiddenGame.Service.Configuration;
-using Alsanor.HiddenGame.Controller.Rewards;
 using Alsanor.HiddenGame.Controller.Backgrounds;
 using strange.extensions.context.api;
 

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Alsanor.HiddenGame.Controller.Rewards;
 using Alsanor.HiddenGame.Model.Player.Progress;
 using Alsanor.HiddenGame.Model.Player.Setting;
 using Alsanor.HiddenGame.Model.UI;

@@ -1,5 +1,4 @@
 using Alsanor.HiddenGame.Constants;
-using Alsanor.HiddenGame.Infrastructure.Utils;
 using Alsanor.HiddenGame.Model.Player.Setting;
 using Alsanor.HiddenGame.Views.PlayerItemPopup;
 

@@ -7,6 +7,8 @@ namespace Alsanor.HiddenGame.Model.Player
   {
     Yes,
     Later,
-    No
+    No,
+    /// <summary>Never ask again.</summary>
+    Never
   }
 }

@@ -9,5 +9,9 @@ namespace Alsanor.HiddenGame.Model.Player
     after_start_dialogue,
     before_complete_dialogue,
     after_complete_dialogue,
+    /// <summary>The task is open and its start dialogue is due.</summary>
+    Open = before_start_dialogue,
+    /// <summary>The task is done and its complete dialogue is due.</summary>
+    TASK_ONE_DONE = before_complete_dialogue,
   }
 }

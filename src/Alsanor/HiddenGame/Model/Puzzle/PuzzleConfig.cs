@@ -1,5 +1,4 @@
 using System;
-using Alsanor.Foundation.Json;
 using Alsanor.HiddenGame.Model.HOGame.Layout;
 using System.Collections.Generic;
 

@@ -132,7 +132,7 @@ namespace Alsanor.HiddenGame.Service.CDNService
 
         public static string GetManifestPath(string episodeId, string sbsEnvironmentId, string assetFormat)
         {
-            var baseHost = string.Format(HOST_SERVER_MANIFEST, sbsEnvironmentId);
+            var baseHost = string.Format(Environment.GetEnvironmentVariable("HIDDENGAME_CDN_HOST") ?? HOST_SERVER_MANIFEST, sbsEnvironmentId);
             return string.Format(MANIFEST_FILE_PATH_FORMAT, baseHost, episodeId, assetFormat, MANIFEST_FILE_NAME);
         }
 

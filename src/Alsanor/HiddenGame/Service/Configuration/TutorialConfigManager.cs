@@ -1,7 +1,6 @@
 namespace Alsanor.HiddenGame.Service.Configuration
 {
     using System.Collections.Generic;
-    using Alsanor.HiddenGame.Model.Parser;
     using Alsanor.HiddenGame.Model.Player.Progress;
     using Alsanor.HiddenGame.Model.Tutorial;
 

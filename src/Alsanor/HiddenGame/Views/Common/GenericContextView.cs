@@ -3,7 +3,7 @@ using UnityEngine;
 using Alsanor.Core;
 using Alsanor.HiddenGame.Setup;
 using Alsanor.HiddenGame.Views.TestViews;
-using Alsanor.Services.SBS;
+using static Alsanor.Services.SBS;
 using System;
 using Alsanor.HiddenGame.Controller;
 
@@ -13,7 +13,7 @@ namespace Alsanor.HiddenGame.Views.Common
 	{		
 		[HideInInspector]
 		[SerializeField]
-		private string _contextTypeName = typeof(HiddenRootContext).Name;
+		private string _contextTypeName = typeof(HiddenRootContext).FullName;
 
 		[SerializeField]
 		private bool _autoStartup = true;

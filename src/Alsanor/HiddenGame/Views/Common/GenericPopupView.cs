@@ -9,7 +9,7 @@ using strange.extensions.mediation.impl;
 
 using Alsanor.HiddenGame.Controller;
 using Alsanor.HiddenGame.Model.Localization;
-using Alsanor.Services.SBS;
+using static Alsanor.Services.SBS;
 
 namespace Alsanor.HiddenGame.Views.Common
 {

@@ -1,7 +1,6 @@
 using System.Collections;
 using strange.extensions.mediation.impl;
 using UnityEngine;
-using Alsanor.Core.Utils.Unity;
 using Alsanor.HiddenGame.Android;
 using Alsanor.HiddenGame.Controller;
 using Alsanor.HiddenGame.Model.Player;

@@ -1,7 +1,6 @@
 using System.Linq;
 using Alsanor.HiddenGame.Constants;
 using Alsanor.HiddenGame.Controller;
-using Alsanor.HiddenGame.Controller.Funnel.Events;
 using Alsanor.HiddenGame.Model.Player;
 using Alsanor.HiddenGame.Model.Player.Progress;
 using Alsanor.HiddenGame.Model.Player.Setting;

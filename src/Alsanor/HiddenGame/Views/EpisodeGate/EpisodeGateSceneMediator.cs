@@ -128,7 +128,7 @@ namespace Alsanor.HiddenGame.Views.EpisodeGate
 			// This is the zero-based index of the current episode plus two, so at index 0 the
 			// title shows episode 2.
 			int displayedEpisodeNumber = EpisodeManager.GetEpisodeIndex(Player.CurrentEpisode.Id) + 2;
-			string epiosdeTitle = Localization.Localization.GetFormattedText("episode.with.number.label", displayedEpisodeNumber);
+			string epiosdeTitle = Model.Localization.Localization.GetFormattedText("episode.with.number.label", displayedEpisodeNumber);
 
 
 			bool isCutsceneAvailable = AAContentManager.IsCutsceneAvailable(Player.CurrentEpisodeId, Player.CurrentEpisode.Trailer.Id);

@@ -2,7 +2,6 @@ using Alsanor.HiddenGame.Controller;
 using UnityEngine;
 using Alsanor.HiddenGame.Service;
 using Alsanor.HiddenGame.Service.Configuration;
-using Alsanor.HiddenGame.Service.Framework;
 using Alsanor.HiddenGame.Model.Localization;
 using UnityEngine.UI;
 

@@ -6,9 +6,9 @@ using strange.extensions.signal.impl;
 using Alsanor.HiddenGame.Model.Localization;
 using Alsanor.HiddenGame.Model.Player.Setting;
 using Alsanor.HiddenGame.Model.Player.Progress;
-using Alsanor.HiddenGame.Service.Storage;
 using Alsanor.HiddenGame.Service.Configuration;
 using Alsanor.HiddenGame.Views.EpisodeGate;
+using Alsanor.HiddenGame.Service;
 
 namespace Alsanor.HiddenGame.Views.GlobalMap
 {

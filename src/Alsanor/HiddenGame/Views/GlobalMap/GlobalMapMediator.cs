@@ -4,9 +4,9 @@ using strange.extensions.mediation.impl;
 using Alsanor.HiddenGame.Controller;
 using Alsanor.HiddenGame.Model.Player.Setting;
 using Alsanor.HiddenGame.Views.GlobalMap;
-using Alsanor.HiddenGame.Model.Common;
 using Alsanor.HiddenGame.Service.Configuration;
 using Alsanor.HiddenGame.Model.Player.Progress;
+using Alsanor.HiddenGame.Service;
 
 
 namespace Alsanor.HiddenGame.Views.GlobalMap

@@ -7,6 +7,7 @@ using Alsanor.HiddenGame.Model.Player.Setting;
 using Alsanor.HiddenGame.Model.Player.Progress;
 using Alsanor.HiddenGame.Service.Configuration;
 using System;
+using Alsanor.HiddenGame.Service;
 
 
 namespace Alsanor.HiddenGame.Views.GlobalMap

@@ -5,9 +5,7 @@ using Alsanor.HiddenGame.Constants;
 using Alsanor.HiddenGame.Controller;
 using Alsanor.HiddenGame.Model.HOGame;
 using Alsanor.HiddenGame.Model.HOGame.Layout;
-using Alsanor.HiddenGame.Model.HOGame.Layout.Clues;
 using Alsanor.HiddenGame.Model.Player.Progress;
-using HOHudView = Alsanor.HiddenGame.Views.HO.HOHudView;
 
 namespace Alsanor.HiddenGame.Views.HOScene
 {

@@ -2,13 +2,11 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using Alsanor.AssetManagement;
 using Alsanor.HiddenGame.Views.Common;
 using Alsanor.HiddenGame.Model.Player.Progress;
 using Alsanor.HiddenGame.Model.HOGame.Layout;
 using strange.extensions.signal.impl;
 using Alsanor.UguiExtensions.SpriteLibrary;
-using Alsanor.UnityFramework;
 using UnityEngine.EventSystems;
 
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Alsanor.HiddenGame.Controller;
 using Alsanor.HiddenGame.Model.Player.Progress;
 using Alsanor.HiddenGame.Model.Player.Setting;
-using Alsanor.HiddenGame.Service.Audio;
 using Alsanor.HiddenGame.Service.Configuration;
 using Alsanor.HiddenGame.Views.PlayerItemPopup;
 using Alsanor.InAppPurchase;

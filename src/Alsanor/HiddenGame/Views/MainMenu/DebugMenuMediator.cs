@@ -9,7 +9,6 @@ using Alsanor.HiddenGame.Model.Player.Progress;
 using Alsanor.HiddenGame.Model.Player.Setting;
 using Alsanor.HiddenGame.Service;
 using Alsanor.HiddenGame.Service.Configuration;
-using Alsanor.HiddenGame.Service.Tracking.Base;
 
 namespace Alsanor.HiddenGame.Views.MainMenu
 {

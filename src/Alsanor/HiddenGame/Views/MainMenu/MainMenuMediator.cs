@@ -4,7 +4,6 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.Events;
 using strange.extensions.mediation.impl;
-using AlsanorCore;
 using Alsanor.HiddenGame.Controller;
 using Alsanor.HiddenGame.Model.Player;
 using Alsanor.HiddenGame.Model.Player.Setting;
@@ -14,11 +13,7 @@ using Alsanor.HiddenGame.Model.Data;
 using Alsanor.HiddenGame.Model.Localization;
 using Alsanor.HiddenGame.Constants;
 using Alsanor.HiddenGame.Service.Configuration;
-using Alsanor.HiddenGame.Service.Configuration.EpisodeManagerParserImpl;
-using Alsanor.HiddenGame.Service.Sound;
 using Alsanor.HiddenGame.Views.MainMenu;
-using AlsanorAnalytics;
-using AlsanorUtils;
 using Alsanor.HiddenGame.Views.Common;
 
 

@@ -12,7 +12,6 @@ using Alsanor.HiddenGame.Model.Player.Setting;
 using Alsanor.HiddenGame.Model.Player.Progress;
 using Alsanor.HiddenGame.Views.Common;
 using Alsanor.HiddenGame.Model.Localization;
-using AlsanorUtils;
 
 namespace Alsanor.HiddenGame.Views.MainMenu
 {

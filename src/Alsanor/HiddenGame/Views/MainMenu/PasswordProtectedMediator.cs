@@ -1,7 +1,6 @@
 using UnityEngine;
 using strange.extensions.mediation.impl;
 using strange.extensions.signal.impl;
-using Alsanor.HiddenGame.Model.Data;
 using Alsanor.HiddenGame.Controller;
 using Alsanor.HiddenGame.Service.Configuration;
 

@@ -6,7 +6,7 @@ using strange.extensions.signal.impl;
 using UnityEngine.UI;
 using Alsanor.HiddenGame.Util.Versioning;
 using Alsanor.HiddenGame.Views.Common;
-using Alsanor.Services.SBS;
+using static Alsanor.Services.SBS;
 
 namespace Alsanor.HiddenGame.Views.MainMenu {
 	/// <summary>

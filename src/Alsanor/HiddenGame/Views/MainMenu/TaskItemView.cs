@@ -7,7 +7,6 @@ using UnityEngine;
 using UnityEngine.UI;
 
 using Alsanor.HiddenGame.Model;
-using Alsanor.HiddenGame.Model.Assets;
 using Alsanor.HiddenGame.Model.Player.Setting;
 using Alsanor.HiddenGame.Model.Localization;
 
@@ -16,7 +15,6 @@ using Alsanor.HiddenGame.Service.Configuration;
 using Alsanor.HiddenGame.Model.Player.Progress;
 
 using Alsanor.HiddenGame.Views.Common;
-using Alsanor.HiddenGame.Views.MasterScene;
 using Alsanor.HiddenGame.Views.EpisodeGate;
 
 using strange.extensions.mediation.impl;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Alsanor.HiddenGame.Util;
-using Alsanor.HiddenGame.Init;
 using Alsanor.HiddenGame.Service.Configuration;
 using Alsanor.HiddenGame.Constants;
 using Alsanor.HiddenGame.Views.Common;

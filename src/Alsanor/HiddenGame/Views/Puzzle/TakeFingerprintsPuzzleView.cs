@@ -6,9 +6,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Alsanor.HiddenGame.Model.HOGame.Layout;
 using Alsanor.HiddenGame.Model.Puzzle;
-using Alsanor.HiddenGame.Services.Resources;
 using Alsanor.HiddenGame.Views.Puzzle;
-using Alsanor.HiddenGame.Views.UI;
 using strange.extensions.signal.impl;
 
 namespace Alsanor.HiddenGame.Views.Puzzle

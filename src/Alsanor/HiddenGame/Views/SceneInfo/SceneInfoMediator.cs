@@ -10,7 +10,7 @@ using Alsanor.HiddenGame.Model.Player.Progress;
 using Alsanor.HiddenGame.Model.Player.Setting;
 using Alsanor.HiddenGame.Views.MainMenu;
 using System.Linq;
-using Alsanor.HiddenGame.Helpers;
+using Alsanor.HiddenGame.Service;
 
 namespace Alsanor.HiddenGame.Views.SceneInfo
 {

@@ -13,7 +13,7 @@ namespace Alsanor.HiddenGame.Views.TestViews
 		public override void SetupScene()
 		{
 			// Picks the task with a matching id whose item is a Puzzle; null if there is none.
-			Player.CurrentTask = Player.CurrentEpisode.Tasks.Find (t => t.Id == _taskId && t.Item is Puzzle);
+			Player.CurrentTask = Player.CurrentEpisode.Tasks.Find (t => t.Id == _taskId && t.Item is Model.Player.Setting.Puzzle);
 		}
 
 		public override void StartScene()

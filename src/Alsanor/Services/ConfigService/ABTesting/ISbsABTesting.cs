@@ -3,7 +3,6 @@ using UnityEngine;
 using Alsanor.Services.Facebook;
 using Alsanor.Services.Core.Data;
 using Alsanor.Services.KeyValueStore;
-using Alsanor.Services.Core.Serialize;
 
 using Promises;
 

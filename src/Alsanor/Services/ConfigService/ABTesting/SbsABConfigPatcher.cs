@@ -1,7 +1,6 @@
 using System;
 using SimpleJSON;
 
-using AlsanorDebug;
 
 namespace Alsanor.Services.ConfigService.ABTesting
 {

@@ -3,7 +3,6 @@ using System.IO;
 using System.Net;
 using System.Security.Cryptography;
 using Alsanor.Services.Extensions;
-using Alsanor.Services.Core.Access;
 using Alsanor.Services.Core.Exceptions;
 
 namespace Alsanor.Services.Core.Network {

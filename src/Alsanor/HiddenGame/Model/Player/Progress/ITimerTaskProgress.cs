@@ -1,6 +1,5 @@
 using System;
 
-using Alsanor.HiddenGame.Configuration;
 using Alsanor.HiddenGame.Model.Player.Setting;
 using Alsanor.HiddenGame.Service;
 

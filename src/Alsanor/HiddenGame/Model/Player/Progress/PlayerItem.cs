@@ -16,6 +16,8 @@ namespace Alsanor.HiddenGame.Model.Player.Progress
         EpisodeGateSkip,
         ConditionalEnergyRefill,
         EpisodePreorder,
-        EnergyRefill
+        EnergyRefill,
+        Hint = HintToken,
+        SuperHint = SuperHintToken
     }
 }

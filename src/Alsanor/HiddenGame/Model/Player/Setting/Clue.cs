@@ -18,7 +18,7 @@ namespace Alsanor.HiddenGame.Model.Player.Setting
 		/// <summary>
 		/// AnimationType is not serialized, so after loading it is Photo.
 		/// </summary>
-		public enum ClueAnimationType { Photo, MGlass };
+		public enum ClueAnimationType { Photo, MGlass, USE_CAMERA = Photo };
 		
 		[LitJson.JsonIgnore]
 		public ClueAnimationType AnimationType { get; set; }

@@ -6,6 +6,7 @@ namespace Alsanor.HiddenGame.Model.Player.Setting
     /// Visual effect played during a dialogue line.
     /// </summary>
     None,
-    Shake
+    Shake,
+    NONE = None
   }
 }

@@ -1,5 +1,4 @@
 using System;
-using Alsanor.Model.Storage.Setting;
 using LitJson;
 using System.Collections.Generic;
 using UnityEngine;

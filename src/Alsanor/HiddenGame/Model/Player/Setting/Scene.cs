@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using Alsanor.Model.Storage.Setting;
 using LitJson;
 using Alsanor.HiddenGame.Constants;
 using Alsanor.HiddenGame.Model.Player.Progress;
@@ -57,7 +56,7 @@ namespace Alsanor.HiddenGame.Model.Player.Setting {
 					                           .Where(sa => sa.SceneId == Id);
 
 					foreach (var sceneAccess in sceneAccesses) {
-						if (sceneAccess.Type == SceneAccessType.Mastery) {
+						if (sceneAccess.Type == AccessType.MasteryLock) {
 							_maxPossibleMastery += sceneAccess.Value;
 						}
 					}

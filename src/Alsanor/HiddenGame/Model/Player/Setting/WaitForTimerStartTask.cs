@@ -1,7 +1,6 @@
 using System.Linq;
 using LitJson;
 using Alsanor.HiddenGame.Model.Player.Progress;
-using Alsanor.Foundation.Protocol;
 
 namespace Alsanor.HiddenGame.Model.Player.Setting {
 	/// <summary>

@@ -1,17 +1,6 @@
-using Alsanor.HiddenGame.Market;
 using Alsanor.HiddenGame.Model;
-using Alsanor.HiddenGame.Model.Entities;
 using Alsanor.HiddenGame.Model.HOGame.Layout;
-using Alsanor.HiddenGame.Model.Events;
 using Alsanor.HiddenGame.Model.Puzzle;
-using Alsanor.HiddenGame.Model.Rewards;
-using Alsanor.HiddenGame.Model.SceneFlowType;
-using Alsanor.HiddenGame.Services.Analytics;
-using Alsanor.HiddenGame.Services.ConfigFile;
-using Alsanor.HiddenGame.Services.Flow;
-using Alsanor.HiddenGame.Services.Resources;
-using Alsanor.HiddenGame.Signals;
-using Alsanor.HiddenGame.Utilities;
 using Alsanor.HiddenGame.Views.Common;
 using Alsanor.HiddenGame.Views.Puzzle;
 using strange.extensions.mediation.impl;

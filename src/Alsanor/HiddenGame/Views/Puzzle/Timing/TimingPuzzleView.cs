@@ -6,9 +6,7 @@ using Alsanor.HiddenGame.Model.HOGame.Layout;
 using Alsanor.HiddenGame.Model.Puzzle;
 using Alsanor.HiddenGame.Views.Puzzle;
 using strange.extensions.signal.impl;
-using Assets.Scripts.Extensions;
 using Holoville.HOTween;
-using Alsanor.Foundation;
 using System.Collections;
 
 namespace Alsanor.HiddenGame.Views.Puzzle.Timing
