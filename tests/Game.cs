@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Threading;
 using Alsanor.HiddenGame.Controller;
 using Alsanor.HiddenGame.Model.Player.Progress;
 using Alsanor.HiddenGame.Model.UI;
@@ -26,6 +27,7 @@ namespace HiddenGame.Tests
 			Environment.SetEnvironmentVariable("HIDDENGAME_DATA", DataPath);
 			EngineHost.Reset();
 			Context.ResetFirstContext();
+			ProgramStatics.Reset();
 			Host = new Host();
 			Host.Launch();
 			Get<ShowLoadingMenuSignal>().AddListener(state =>
@@ -62,11 +64,17 @@ namespace HiddenGame.Tests
 		}
 
 		/// <summary>
-		/// Runs frames until done answers true; false if it did not within maxFrames.
+		/// Runs frames until done answers true; false if it did not within maxFrames. Each frame
+		/// lasts at least a millisecond of real time: frames here run far faster than a device's,
+		/// and the servers' answers reach the game through worker threads.
 		/// </summary>
-		public bool RunUntil(Func<bool> done, int maxFrames = 600)
+		public bool RunUntil(Func<bool> done, int maxFrames = 3000)
 		{
-			return EngineHost.RunUntil(done, maxFrames);
+			return EngineHost.RunUntil(() =>
+			{
+				Thread.Sleep(1);
+				return done();
+			}, maxFrames);
 		}
 
 		/// <summary>

@@ -1,11 +1,13 @@
 // Stand-in for the game's CDN: serves manifest.json and the episode files from a folder, on 127.0.0.1.
 using System.IO;
 using System.Net;
+using System.Text;
 
 namespace Servers
 {
 	/// <summary>
-	/// Serves the files below Root by their path; a missing file answers 404.
+	/// Serves the files below Root by their path; a missing file answers 404. In a manifest.json,
+	/// "{cdn}" in the urls stands for BaseUrl, as the port is only known when the server starts.
 	/// The setting HIDDENGAME_CDN_HOST is ManifestHost.
 	/// </summary>
 	public class CdnServer : HttpStandIn
@@ -40,6 +42,10 @@ namespace Servers
 				return;
 			}
 			byte[] bytes = File.ReadAllBytes(path);
+			if (Path.GetFileName(path) == "manifest.json")
+			{
+				bytes = Encoding.UTF8.GetBytes(Encoding.UTF8.GetString(bytes).Replace("{cdn}", BaseUrl));
+			}
 			context.Response.ContentLength64 = bytes.Length;
 			context.Response.OutputStream.Write(bytes, 0, bytes.Length);
 		}

@@ -40,9 +40,14 @@ namespace UnityEngine
 
 		public string url { get; private set; }
 
+		/// <summary>
+		/// Asking while the download runs waits for it up to one frame's time (EngineHost.FrameTime)
+		/// in real time, as a frame of the device would last: frames run here as fast as they can,
+		/// and would otherwise spend a game-time timeout before a local server has answered.
+		/// </summary>
 		public bool isDone
 		{
-			get { return _task.IsCompleted; }
+			get { return _task.IsCompleted || _task.Wait(TimeSpan.FromSeconds(EngineHost.FrameTime)); }
 		}
 
 		/// <summary>

@@ -20,7 +20,6 @@ namespace Alsanor.Tracking
 		private static readonly SessionTracker _sessionTracker = new SessionTracker();
 		private static readonly RoundTracker _roundTracker = new RoundTracker();
 		private static readonly BaseParameters _baseParameters = new BaseParameters();
-		private static string _persistentDataPath;
 
 		/// <summary>
 		/// Asked before a session starts; may add parameters to the start call and returns false
@@ -57,22 +56,11 @@ namespace Alsanor.Tracking
 		}
 
 		/// <summary>
-		/// The folder where tracking keeps its files (the app's persistentDataPath, read on first
-		/// use).
+		/// The folder where tracking keeps its files (the app's persistentDataPath).
 		/// </summary>
 		public static string persistentDataPath
 		{
-			get
-			{
-				lock (_lock)
-				{
-					if (_persistentDataPath == null)
-					{
-						_persistentDataPath = Application.persistentDataPath;
-					}
-					return _persistentDataPath;
-				}
-			}
+			get { return Application.persistentDataPath; }
 		}
 
 		/// <summary>

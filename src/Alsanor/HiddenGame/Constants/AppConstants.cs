@@ -14,13 +14,19 @@ namespace Alsanor.HiddenGame.Constants
 		private const string SESSION_START_FILE = "session_start";
 		private const string SESSION_END_FILE = "session_end";
 
-		private static readonly string _dataPath = Application.persistentDataPath;
+		private static string _dataPath
+		{
+			get { return Application.persistentDataPath; }
+		}
 
 		/// <summary>
 		/// Folder of the crash markers, ending with a separator so a file name can be appended.
-		/// Created on first use.
+		/// Created when missing.
 		/// </summary>
-		public static readonly string CRASH_MARKER_DIR = CreateCrashMarkerDir();
+		public static string CRASH_MARKER_DIR
+		{
+			get { return CreateCrashMarkerDir(); }
+		}
 
 		public static DateTime GetSessionStart()
 		{

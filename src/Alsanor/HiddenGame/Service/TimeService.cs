@@ -16,7 +16,7 @@ namespace Alsanor.HiddenGame.Service
         /// <summary>
         /// The daytime server as "host:port", from the setting HIDDENGAME_TIME_HOST; this machine when unset.
         /// </summary>
-        private static readonly string[] TimeHost = (Environment.GetEnvironmentVariable("HIDDENGAME_TIME_HOST") ?? "127.0.0.1:13").Split(':');
+        private static string[] TimeHost { get { return (Environment.GetEnvironmentVariable("HIDDENGAME_TIME_HOST") ?? "127.0.0.1:13").Split(':'); } }
         private const int TIMEOUT_MILLISECONDS = 1000;
         private const int RETRY_INTERVAL_SECONDS = 5;
         private const int INVALIDATE_BUFFER = 5;

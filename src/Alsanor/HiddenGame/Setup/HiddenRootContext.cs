@@ -103,6 +103,7 @@ namespace Alsanor.HiddenGame.Setup
 			CrossContextSignal<ShowLoadingMenuSignal>();
 			CrossContextSignal<LoadingFadeinCompletedSignal>();
 			CrossContextSignal<LoadingFadeoutCompletedSignal>();
+			CrossContextSignal<SetUIEventStateSignal>();
 			CrossContextSignal<ShowGenericPopupSignal>();
 			CrossContextSignal<ShowDownloadProgressSignal>();
 			CrossContextSignal<ShowReachabilityPopupSignal>();
@@ -122,6 +123,12 @@ namespace Alsanor.HiddenGame.Setup
 			CrossContextSignal<QuitPuzzleSignal>();
 			CrossContextSignal<ShowPuzzleTutorialSignal>();
 			CrossContextSignal<PuzzleTutorialCompletedSignal>();
+			CrossContextSignal<StartPuzzleMusicSignal>();
+			CrossContextSignal<TrackFunnelSignal>();
+			CrossContextSignal<PlaySFXSignal>();
+			CrossContextSignal<PlayJingleSignal>();
+			CrossContextSignal<GrantRewardsSignal>();
+			CrossContextSignal<SaveEpisodeProgressSignal>();
 			CrossContextSignal<GatherYourThoughtsStartGameSignal>();
 			CrossContextSignal<GatherYourThoughtsEndGameSignal>();
 			CrossContextSignal<SetupItemShopSignal>();

@@ -17,6 +17,9 @@ namespace Alsanor.HiddenGame.Controller.HO
         [Inject]
         public HOEndGameSignal HOEndGameSignal { get; set; }
 
+        [Inject]
+        public HOFinishGameSignal HOFinishGameSignal { get; set; }
+
         public override void Execute()
         {
             // Pausing before init has set the active objects would fail, so it is logged and
@@ -43,6 +46,7 @@ namespace Alsanor.HiddenGame.Controller.HO
             // A round that ended while paused is finished here, once play resumes.
             if (!Status && HOGameModel.AllObjectsFound)
             {
+                this.HOFinishGameSignal.Dispatch();
                 this.HOEndGameSignal.Dispatch();
             }
         }

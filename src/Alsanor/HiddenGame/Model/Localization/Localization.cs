@@ -22,10 +22,11 @@ namespace Alsanor.HiddenGame.Model.Localization
 		private static SystemLanguage _language = SystemLanguage.English;
 		private static Dictionary<string, string> _general;
 		private static Dictionary<string, string> _episode = NewDict();
+		private static string _episodeId;
 
 		/// <summary>
-		/// Setting it loads the general texts of that language; the episode texts follow with the
-		/// next LoadEpisode.
+		/// Setting it loads the general texts of that language, and the texts of the episode last
+		/// loaded (a reload of the same episode leaves its texts as they are).
 		/// </summary>
 		public static SystemLanguage Language
 		{
@@ -34,6 +35,10 @@ namespace Alsanor.HiddenGame.Model.Localization
 			{
 				_language = value;
 				LoadGeneral();
+				if (_episodeId != null)
+				{
+					LoadEpisode(_episodeId);
+				}
 			}
 		}
 
@@ -105,6 +110,7 @@ namespace Alsanor.HiddenGame.Model.Localization
 		/// </summary>
 		public static void LoadEpisode(string episodeId)
 		{
+			_episodeId = episodeId;
 			LoadEpisode(episodeId, Language.ToIsoCode());
 		}
 

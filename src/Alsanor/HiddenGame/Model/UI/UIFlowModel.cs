@@ -15,14 +15,15 @@ namespace Alsanor.HiddenGame.Model.UI {
 
         /// <summary>
         /// Returns Start only for HOScene or for views whose enum name ends in "PuzzleScene";
-        /// everything else, including no pending view, returns End.
+        /// any other pending view fades to black (the exit waits for that fade-in); no pending
+        /// view returns End.
         /// </summary>
         public LoadingState LoadingState {
             get {
                 if (MainViewToLoad.HasValue) {
                     var mainView = MainViewToLoad.Value;
                     return mainView == MainView.HOScene || mainView.ToString().EndsWith(PUZZLE_SCENE) ?
-                        LoadingState.Start : LoadingState.End;
+                        LoadingState.Start : LoadingState.FadeToBlack;
                 }
                 return global::LoadingState.End;
             }
