@@ -45,11 +45,12 @@ namespace Start
 		}
 
 		/// <summary>
-		/// Loads the start scene, as Unity does when the game starts.
+		/// Loads the start scene, as Unity does when the game starts, with its loading screen.
 		/// </summary>
 		public void Launch()
 		{
 			BuildScene(MainView.StartScene.ToString());
+			LoadingScreen.Attach((HiddenBaseContext)Context.firstContext);
 		}
 
 		/// <summary>

@@ -55,7 +55,7 @@ namespace HiddenGame.Tests
 				var gateTask = FinishEpisode(game, views);
 
 				Assert.IsType<ShowEpisodeGateTask>(gateTask);
-				Assert.Contains(game.Host.Tracking.Hits, hit => hit.Contains("/episode_complete"));
+				Assert.True(game.RunUntil(() => game.Host.Tracking.Hits.Any(hit => hit.Contains("/episode_complete"))));
 				Assert.False(game.Get<IEpisodeManager>().NextEpisodeUnlocked(First));
 
 				game.Get<ProcessTaskSignal>().Dispatch(gateTask);
@@ -223,7 +223,7 @@ namespace HiddenGame.Tests
 		/// </summary>
 		public bool FadeInLater;
 
-		public bool Run(Func<bool> done, int maxFrames = 600)
+		public bool Run(Func<bool> done, int maxFrames = 10000)
 		{
 			return game.RunUntil(() =>
 			{

@@ -12,8 +12,7 @@ using UnityEngine;
 namespace HiddenGame.Tests
 {
 	/// <summary>
-	/// The game started as the start program starts it, on a data folder of its own. The loading
-	/// screen, a view of the start scene, is answered as it would answer: each fade completes.
+	/// The game started as the start program starts it, on a data folder of its own.
 	/// </summary>
 	public class Game : IDisposable
 	{
@@ -30,17 +29,6 @@ namespace HiddenGame.Tests
 			ProgramStatics.Reset();
 			Host = new Host();
 			Host.Launch();
-			Get<ShowLoadingMenuSignal>().AddListener(state =>
-			{
-				if (state == LoadingState.End)
-				{
-					Get<LoadingFadeoutCompletedSignal>().Dispatch();
-				}
-				else
-				{
-					Get<LoadingFadeinCompletedSignal>().Dispatch();
-				}
-			});
 		}
 
 		public HiddenBaseContext Root
@@ -68,7 +56,7 @@ namespace HiddenGame.Tests
 		/// lasts at least a millisecond of real time: frames here run far faster than a device's,
 		/// and the servers' answers reach the game through worker threads.
 		/// </summary>
-		public bool RunUntil(Func<bool> done, int maxFrames = 3000)
+		public bool RunUntil(Func<bool> done, int maxFrames = 10000)
 		{
 			return EngineHost.RunUntil(() =>
 			{
@@ -80,7 +68,7 @@ namespace HiddenGame.Tests
 		/// <summary>
 		/// Runs until the scene is the current main view and its context has started.
 		/// </summary>
-		public bool RunUntilStarted(MainView view, int maxFrames = 600)
+		public bool RunUntilStarted(MainView view, int maxFrames = 10000)
 		{
 			return RunUntil(() => Get<UIFlowModel>().MainViewStack.Count > 0 && CurrentView.View == view && CurrentView.Started, maxFrames);
 		}

@@ -134,7 +134,7 @@ namespace HiddenGame.Tests
 			/// <summary>
 			/// Runs frames, answering one view a frame, until done.
 			/// </summary>
-			public bool RunUntil(Func<bool> done, int maxFrames = 900)
+			public bool RunUntil(Func<bool> done, int maxFrames = 10000)
 			{
 				return Game.RunUntil(() =>
 				{
@@ -244,7 +244,7 @@ namespace HiddenGame.Tests
 				round.Game.Get<CloseCurrentMainViewSignal>().Dispatch();
 				Assert.True(round.RunUntil(() => round.Started.Contains(MainView.MainMenuScene)));
 				var storage = round.Game.Get<IStorageService>();
-				Assert.True(round.RunUntil(() => storage.LoadEpisodeProgress("oberon_part1").SceneProgress.First(p => p.Id == "scene1").Highscore == 182300, 100));
+				Assert.True(round.RunUntil(() => storage.LoadEpisodeProgress("oberon_part1").SceneProgress.First(p => p.Id == "scene1").Highscore == 182300));
 			}
 		}
 

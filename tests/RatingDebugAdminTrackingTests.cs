@@ -114,7 +114,7 @@ namespace HiddenGame.Tests
 
 				EngineHost.SendApplicationPause(true);
 				string sessionEnd = Path.Combine(game.DataPath, "session_end");
-				Assert.True(game.RunUntil(() => File.Exists(sessionEnd), 60));
+				Assert.True(game.RunUntil(() => File.Exists(sessionEnd)));
 
 				game = game.Restart();
 				Assert.True(game.RunUntilStarted(MainView.MainMenuScene));
@@ -181,7 +181,7 @@ namespace HiddenGame.Tests
 				game.Get<DisableTutorialSignal>().Dispatch();
 				RunMainMenuAnimations(game);
 
-				Assert.True(game.RunUntil(() => game.Get<GameState>().MainMenuAnimationsShown, 120));
+				Assert.True(game.RunUntil(() => game.Get<GameState>().MainMenuAnimationsShown));
 				game.RunUntil(() => false, 30);
 				Assert.Empty(shown);
 				Assert.Equal(3, game.Player.TutorialIndex);

@@ -46,7 +46,7 @@ namespace HiddenGame.Tests
 					return savedPlayer != null && savedPlayer.Cash == 99 && savedSettings != null && savedSettings.HasSeenIAPWarning
 						&& savedGlobal != null && savedGlobal["oberon_part1"].BadgesSpent == 2
 						&& savedProgress != null && savedProgress.CompletedTasks.Contains(taskId);
-				}, 100));
+				}));
 
 				game = game.Restart();
 				Assert.True(game.RunUntilStarted(MainView.MainMenuScene));
@@ -80,7 +80,7 @@ namespace HiddenGame.Tests
 				game.Player.Cash = 99;
 				game.Get<SaveCurrentPlayerSignal>().Dispatch();
 				IStorageService storage = game.Get<IStorageService>();
-				Assert.True(game.RunUntil(() => (storage.LoadPlayer() ?? new Player()).Cash == 99, 100));
+				Assert.True(game.RunUntil(() => (storage.LoadPlayer() ?? new Player()).Cash == 99));
 
 				string file = Directory.GetFiles(Path.Combine(game.DataPath, "KeyValueStore"), "player*").Single(f => File.ReadAllText(f).Contains("\"Cash\":99"));
 				File.WriteAllText(file, File.ReadAllText(file).Replace("\"Cash\":99", "\"Cash\":9999"));

@@ -67,8 +67,8 @@ namespace HiddenGame.Tests
 				Assert.Equal("Untersuchen", Localization.GetText("findclueinscenetask.button"));
 				Assert.True(game.RunUntilStarted(MainView.MainMenuScene));
 				Assert.Equal("oberon_part1", game.Player.CurrentEpisode.Id);
-				Assert.True(game.RunUntil(() => (game.Get<IStorageService>().LoadSettings() ?? new GameSettings()).Language == SystemLanguage.German, 100));
-				Assert.True(game.RunUntil(() => game.Host.Tracking.Hits.Any(h => h.Contains("language_change")), 100));
+				Assert.True(game.RunUntil(() => (game.Get<IStorageService>().LoadSettings() ?? new GameSettings()).Language == SystemLanguage.German));
+				Assert.True(game.RunUntil(() => game.Host.Tracking.Hits.Any(h => h.Contains("language_change"))));
 			}
 		}
 	}

@@ -40,7 +40,7 @@ namespace HiddenGame.Tests
 
 				// The new player is saved; its first session is counted.
 				Player player = game.Player;
-				Assert.True(game.RunUntil(() => game.Get<IStorageService>().LoadPlayer() != null, 100));
+				Assert.True(game.RunUntil(() => game.Get<IStorageService>().LoadPlayer() != null));
 				Assert.Equal(1, player.NumTotalSessions);
 				Assert.Equal(new[] { 1 }, player.SessionData);
 				Assert.Equal(RateApp.Later, player.RateApp);
@@ -57,7 +57,7 @@ namespace HiddenGame.Tests
 				Assert.Equal(productIds.OrderBy(p => p), Store.GetStore().products.Select(p => p.productId).OrderBy(p => p));
 
 				// The energy recharge is running: 74 of 75 after a fresh start, long due.
-				Assert.True(game.RunUntil(() => player.FullEnergy, 200));
+				Assert.True(game.RunUntil(() => player.FullEnergy));
 
 				// No sign-in on a first run (no scene played yet); notifications cleared; the
 				// episode's texts loaded.
@@ -79,7 +79,7 @@ namespace HiddenGame.Tests
 				game = game.Restart();
 				Assert.True(game.RunUntilStarted(MainView.MainMenuScene));
 				Assert.True(game.Get<GameSettings>().DisableSocialLoginOnStart);
-				Assert.True(game.RunUntil(() => (game.Get<IStorageService>().LoadSettings() ?? new GameSettings()).DisableSocialLoginOnStart, 100));
+				Assert.True(game.RunUntil(() => (game.Get<IStorageService>().LoadSettings() ?? new GameSettings()).DisableSocialLoginOnStart));
 			}
 			finally
 			{

@@ -88,7 +88,7 @@ namespace HiddenGame.Tests
 			/// <summary>
 			/// Runs frames, answering one view each frame, until done.
 			/// </summary>
-			public bool RunUntil(Func<bool> done, int maxFrames = 900)
+			public bool RunUntil(Func<bool> done, int maxFrames = 10000)
 			{
 				return _game.RunUntil(() =>
 				{

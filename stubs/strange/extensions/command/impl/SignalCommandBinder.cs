@@ -193,6 +193,7 @@ namespace strange.extensions.command.impl
 
 		private Command CreateCommand(Type commandType, List<Type> types, object[] args)
 		{
+			UnityEngine.Debug.Log("Command: " + commandType.Name);
 			var command = (Command)Activator.CreateInstance(commandType, true);
 			command.injectionBinder = injectionBinder;
 			command.commandBinder = this;
