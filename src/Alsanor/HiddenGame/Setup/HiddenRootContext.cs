@@ -207,25 +207,11 @@ namespace Alsanor.HiddenGame.Setup
 
 			// Episodes
 			commandBinder.Bind<LoadEpisodeSignal>()
-				.To<DownloadGeneralAssetsCommand>()
-				.To<DownloadEpisodeCommandButFailOnCancel>()
-				.To<DisableDownloadProgressLabelCommand>()
-				.To<SetCurrentEpisodeCommand>()
-				.To<InitAudioCommand>()
-				.To<ApplyGameSettingsCommand>()
-				.To<PreLoadBackgroundsOfPlayableScenesCommand>()
+				.Then(LoadEpisode)
 				.To<TriggerShowMainMenuCommand>()
 				.To<DownloadNextEpisodeCommand>()
 				.InSequence();
-			commandBinder.Bind<LoadEpisodeForTestingSignal>()
-				.To<DownloadGeneralAssetsCommand>()
-				.To<DownloadEpisodeCommandButFailOnCancel>()
-				.To<DisableDownloadProgressLabelCommand>()
-				.To<SetCurrentEpisodeCommand>()
-				.To<InitAudioCommand>()
-				.To<ApplyGameSettingsCommand>()
-				.To<PreLoadBackgroundsOfPlayableScenesCommand>()
-				.InSequence();
+			commandBinder.Bind<LoadEpisodeForTestingSignal>().Then(LoadEpisode).InSequence();
 			commandBinder.Bind<LoadEpisodeGateAfterEpisodeSignal>()
 				.To<DownloadEpisodeCommand>()
 				.To<SetCurrentEpisodeCommand>()
@@ -468,6 +454,22 @@ namespace Alsanor.HiddenGame.Setup
 				.Then(DialogueOut)
 				.To<CompleteLightTaskCommand>()
 				.Then(Outro).InSequence();
+		}
+
+		/// <summary>
+		/// Downloads the episode where it isn't bundled, makes it current and loads its audio and
+		/// backgrounds.
+		/// </summary>
+		private static ICommandBinding LoadEpisode(ICommandBinding binding)
+		{
+			return binding
+				.To<DownloadGeneralAssetsCommand>()
+				.To<DownloadEpisodeCommandButFailOnCancel>()
+				.To<DisableDownloadProgressLabelCommand>()
+				.To<SetCurrentEpisodeCommand>()
+				.To<InitAudioCommand>()
+				.To<ApplyGameSettingsCommand>()
+				.To<PreLoadBackgroundsOfPlayableScenesCommand>();
 		}
 
 		/// <summary>
