@@ -526,7 +526,7 @@ namespace LitJson
 
 		private static JsonIgnoreWhen IgnoreOf(MemberInfo member)
 		{
-			JsonIgnore attribute = (JsonIgnore)Attribute.GetCustomAttribute(member, typeof(JsonIgnore), true);
+			JsonIgnore attribute = (JsonIgnore)Attribute.GetCustomAttribute(member, typeof(JsonIgnore), false);
 			return attribute != null ? attribute.Usage : JsonIgnoreWhen.Never;
 		}
 
