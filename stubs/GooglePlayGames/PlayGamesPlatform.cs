@@ -9,10 +9,9 @@ namespace GooglePlayGames
 	/// Google Play Games as a Social platform. No Play services exist here, so the player is never
 	/// signed in: Authenticate and every report call back with false.
 	/// </summary>
-	public class PlayGamesPlatform : ISocialPlatform
+	public class PlayGamesPlatform : SignedOutSocialPlatform
 	{
 		private static PlayGamesPlatform _instance;
-		private readonly SignedOutLocalUser _localUser = new SignedOutLocalUser();
 
 		/// <summary>
 		/// Whether the plugin logs what it does; kept, nothing is logged.
@@ -38,11 +37,6 @@ namespace GooglePlayGames
 			return Instance;
 		}
 
-		public ILocalUser localUser
-		{
-			get { return _localUser; }
-		}
-
 		public void SignOut()
 		{
 		}
@@ -51,26 +45,6 @@ namespace GooglePlayGames
 		{
 			if (callback != null)
 				callback(false);
-		}
-
-		public void ReportProgress(string achievementID, double progress, Action<bool> callback)
-		{
-			if (callback != null)
-				callback(false);
-		}
-
-		public void ReportScore(long score, string board, Action<bool> callback)
-		{
-			if (callback != null)
-				callback(false);
-		}
-
-		public void ShowAchievementsUI()
-		{
-		}
-
-		public void ShowLeaderboardUI()
-		{
 		}
 	}
 }
