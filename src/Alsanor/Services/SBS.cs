@@ -12,7 +12,6 @@ using Alsanor.Services.Facebook;
 using Alsanor.Services.PaymentValidation;
 using Alsanor.Services.OpenGraphRelay;
 using System.Threading;
-using System.Collections.Generic;
 
 namespace Alsanor.Services
 {
@@ -105,32 +104,17 @@ namespace Alsanor.Services
 			}
         }
         
-		/// <summary>
-		/// Static access to the payment validation service, so that callers can name it as a type
-		/// (using PaymentValidation = Alsanor.Services.SBS.PaymentValidation;).
-		/// </summary>
-		public static class PaymentValidation
-		{
-			public static PaymentValidationResult ValidateGooglePlayReceipt(string receipt, string signature, Dictionary<string, string> trackingData)
+		public static SbsPaymentValidation PaymentValidation
+        {
+			get
 			{
-				return Service.ValidateGooglePlayReceipt(receipt, signature, trackingData);
-			}
-
-			/// <summary>
-			/// Created on first use like the other services.
-			/// </summary>
-			public static SbsPaymentValidation Service
-			{
-				get
+				if(_paymentValidation == null) 
 				{
-					if(_paymentValidation == null) 
-					{
-						_paymentValidation = CreatePaymentValidation();
-					}
-					return _paymentValidation;
+					_paymentValidation = CreatePaymentValidation();
 				}
+				return _paymentValidation;
 			}
-		}
+        }
 		
 		public static SbsOpenGraphRelay OpenGraphRelay
         {

@@ -5,7 +5,7 @@ namespace Alsanor.HiddenGame.Service.Configuration
 	using Alsanor.HiddenGame.Model.Player.Progress;
 	using InAppPurchase = Alsanor.InAppPurchase;
 	using JsonMapper = LitJson.JsonMapper;
-	using PaymentValidation = Alsanor.Services.SBS.PaymentValidation;
+	using static Alsanor.Services.SBS;
 	using PaymentValidationResult = Alsanor.Services.PaymentValidation.PaymentValidationResult;
 	using Promises;
 	using Store = Alsanor.InAppPurchase.Store;
