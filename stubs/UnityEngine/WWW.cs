@@ -9,8 +9,8 @@ namespace UnityEngine
 {
 	/// <summary>
 	/// A download. file:// reads the file; a jar:file://…!/assets/x URL (Application.streamingAssetsPath)
-	/// reads x from the build output's Assets/StreamingAssets; http(s):// runs in the background
-	/// with HttpClient and is done when <see cref="isDone"/> turns true (coroutines yield it).
+	/// reads x from the build output's Assets/StreamingAssets; http(s):// to 127.0.0.1 runs in the
+	/// background with HttpClient (other hosts fail as offline) and is done when <see cref="isDone"/> turns true (coroutines yield it).
 	/// </summary>
 	public class WWW : IDisposable
 	{
@@ -140,6 +140,11 @@ namespace UnityEngine
 		{
 			try
 			{
+				// Only servers on this machine are reached; any other host fails as if offline.
+				if (!new Uri(url).IsLoopback)
+				{
+					return new Result { Error = "Couldn't resolve host " + new Uri(url).Host + " (only 127.0.0.1 is reachable here)" };
+				}
 				using (HttpResponseMessage response = await Client.GetAsync(url).ConfigureAwait(false))
 				{
 					byte[] body = await response.Content.ReadAsByteArrayAsync().ConfigureAwait(false);
