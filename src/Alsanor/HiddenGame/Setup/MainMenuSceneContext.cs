@@ -16,10 +16,6 @@ namespace Alsanor.HiddenGame.Setup
 
 		public override MainView MainView { get { return MainView.MainMenuScene; } }
 		public override bool FadeInOnStart { get { return true; } }
-		/// <summary>
-		/// No fade on exit: the main menu is left for the gate or the global map by loads that wait
-		/// for its exit, and the loading screen answers an end state with a fade-out only.
-		/// </summary>
 		public override bool FadeOutOnExit { get { return true; } }
 
 		protected override void BootstrapCommands()
