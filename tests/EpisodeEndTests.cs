@@ -187,6 +187,29 @@ namespace HiddenGame.Tests
 				Assert.Equal(First, game.Player.CurrentEpisode.Id);
 			}
 		}
+
+		/// <summary>
+		/// On the second episode the gate's free-gift tutorial step, run by the gate scene's own
+		/// commands, opens the free gift scene on top of the gate with its gift.
+		/// </summary>
+		[Fact]
+		public void TheSecondEpisodesGateShowsTheFreeGiftOfItsTutorial()
+		{
+			using (var game = new Game())
+			{
+				Assert.True(game.RunUntilStarted(MainView.MainMenuScene));
+				game.Get<LoadEpisodeSignal>().Dispatch(Next);
+				Assert.True(game.RunUntil(() => game.Player.CurrentEpisode.Id == Next && game.CurrentView.View == MainView.MainMenuScene && game.CurrentView.Started, 3000));
+				int? gift = null;
+				game.Get<SetFreeGiftSceneSignal>().AddListener(amount => gift = amount);
+
+				game.Get<ShowEpisodeGateSignal>().Dispatch();
+				Assert.True(game.RunUntilStarted(MainView.FreeGiftScene, 600));
+				var stack = game.Get<UIFlowModel>().MainViewStack;
+				Assert.Equal(MainView.EpisodeGateScene, stack[stack.Count - 2].View);
+				Assert.NotNull(gift);
+			}
+		}
 	}
 
 	/// <summary>

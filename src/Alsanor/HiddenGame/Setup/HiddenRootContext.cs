@@ -172,6 +172,42 @@ namespace Alsanor.HiddenGame.Setup
 			CrossContextSignal<ShowSettingsMenuSignal>();
 			CrossContextSignal<ShowAchievementsSignal>();
 			CrossContextSignal<ShowSupportViewSignal>();
+			// Dispatched by the scenes' views, mediators and commands, run by the root's commands
+			CrossContextSignal<LoadMainViewSignal>();
+			CrossContextSignal<CloseCurrentMainViewSignal>();
+			CrossContextSignal<CloseMainViewSignal>();
+			CrossContextSignal<LoadMainMenuSceneSignal>();
+			CrossContextSignal<LoadGlobalMapSceneSignal>();
+			CrossContextSignal<LoadEpisodeSignal>();
+			CrossContextSignal<LoadEpisodeGateAfterEpisodeSignal>();
+			CrossContextSignal<ShowEpisodeGateSignal>();
+			CrossContextSignal<ShowTrailerSignal>();
+			CrossContextSignal<TryUnlockNextEpisodeSignal>();
+			CrossContextSignal<TryPreorderNextEpisodeSignal>();
+			CrossContextSignal<AwakeFromBackgroundSignal>();
+			CrossContextSignal<CheckAndResumeConcludingTaskSequenceSignal>();
+			CrossContextSignal<CheckToShowJournalSignal>();
+			CrossContextSignal<ProcessTaskSignal>();
+			CrossContextSignal<TryPlayHOSceneSignal>();
+			CrossContextSignal<SaveCurrentPlayerSignal>();
+			CrossContextSignal<SaveSettingsSignal>();
+			CrossContextSignal<SetLanguageSignal>();
+			CrossContextSignal<ToggleMusicSignal>();
+			CrossContextSignal<ToggleSFXJingleSignal>();
+			CrossContextSignal<ToggleAllowMobileDownloadsSignal>();
+			CrossContextSignal<InitSupportViewSignal>();
+			CrossContextSignal<ShowItemShopSignal>();
+			CrossContextSignal<BuyItemsSignal>();
+			CrossContextSignal<ReinitializeStoreSignal>();
+			CrossContextSignal<ShowPlayerItemPopupSignal>();
+			CrossContextSignal<PlaySFXLoopSignal>();
+			CrossContextSignal<FadeGameAudioSignal>();
+			CrossContextSignal<TryTriggerRatingFlowSignal>();
+			CrossContextSignal<ToggleDebugMenuSignal>();
+			CrossContextSignal<DebugUnlockTaskSignal>();
+			CrossContextSignal<DisableTutorialSignal>();
+			CrossContextSignal<ResetEpisodeProgressSignal>();
+			CrossContextSignal<ResetPlayerSignal>();
 		}
 
 		/// <summary>
