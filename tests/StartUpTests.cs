@@ -89,9 +89,10 @@ namespace HiddenGame.Tests
 
 		/// <summary>
 		/// The force_update config is read through the game's own path: the SBS stand-in's
-		/// configs are unsigned and dropped, so it is the bundled one (written into the build's
-		/// Resources for the test); the check is skipped for CI environment ids, which the bundled
-		/// SBSEnvironmentId names, so the test runs as a staging build.
+		/// configs are unsigned and dropped, so it is the bundled one (the shipped one, then one
+		/// written over it in the build's Resources for the test); the check is skipped for CI
+		/// environment ids, which the bundled SBSEnvironmentId names, so the test runs as a
+		/// staging build.
 		/// </summary>
 		[Fact]
 		public void AForceUpdateAboveTheAppVersionStopsTheStartUpOutsideCi()
@@ -100,32 +101,34 @@ namespace HiddenGame.Tests
 			Version app = Version.Load();
 			SessionTracker.TrackingStateId tracking = Tracking.sessionTrackerState;
 			SbsConstants.SBS_ENVIRONMENT_ID = SbsConstants.SBS_ENVIRONMENT_ID_ANDROID_STAGING;
+			string shipped = File.ReadAllText(bundled);
+			TextWriter console = Console.Out;
 			try
 			{
-				// Equal to the app's version: the start-up goes on.
-				File.WriteAllText(bundled, "{\"major\":" + app.major + ",\"minor\":" + app.minor + ",\"patch\":" + app.patch + "}");
+				// The shipped one: the start-up goes on.
 				using (var game = new Game())
 				{
 					Assert.True(game.RunUntilStarted(MainView.MainMenuScene));
 				}
 
-				// One patch above: no player, no main menu; the view's ShowForceUpdateSignal shows
-				// the blocking popup.
+				// One patch above: no player, no main menu; the stop runs the ForceUpdate popup's
+				// command, within the start (the engine's log, with each command, is read).
 				File.WriteAllText(bundled, "{\"major\":" + app.major + ",\"minor\":" + app.minor + ",\"patch\":" + (app.patch + 1) + "}");
+				var log = new StringWriter();
+				Console.SetOut(log);
 				using (var game = new Game())
 				{
+					Console.SetOut(console);
 					Assert.False(game.RunUntil(() => game.Root.injectionBinder.GetBinding<Player>() != null, 60));
 					Assert.Equal(MainView.None, game.CurrentView.View);
 					Assert.Equal(SessionTracker.TrackingStateId.TrackingOff, Tracking.sessionTrackerState);
-					GenericPopUpId? shown = null;
-					game.Get<ShowGenericPopupSignal>().AddListener((show, config) => shown = config.id);
-					game.Get<ShowForceUpdateSignal>().Dispatch();
-					Assert.Equal(GenericPopUpId.ForceUpdate, shown);
+					Assert.Contains("Command: CheckForForceUpdateCommand", log.ToString());
 				}
 			}
 			finally
 			{
-				File.Delete(bundled);
+				Console.SetOut(console);
+				File.WriteAllText(bundled, shipped);
 				SbsConstants.SBS_ENVIRONMENT_ID = null;
 				Tracking.sessionTrackerState = tracking;
 			}

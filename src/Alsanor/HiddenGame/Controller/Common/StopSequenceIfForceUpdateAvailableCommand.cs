@@ -16,6 +16,9 @@ namespace Alsanor.HiddenGame.Controller.Common
 		[Inject]
 		public IConfigService ConfigService { get; set; }
 
+		[Inject]
+		public ShowForceUpdateSignal ShowForceUpdateSignal { get; set; }
+
 		#endregion
 
 		#region implemented abstract members of Command
@@ -28,8 +31,10 @@ namespace Alsanor.HiddenGame.Controller.Common
 			// bound yet.
 			var playerExists = injectionBinder.GetBinding<Player> () != null;
 			if (ConfigService.HasToForceUpdate && !playerExists) {
-				// Turns off session tracking, then fails the command, which stops the sequence.
+				// Turns off session tracking, shows the blocking popup, then fails the command,
+				// which stops the sequence.
 				Tracking.Tracking.sessionTracker.trackingState = SessionTracker.TrackingStateId.TrackingOff; // no need to track for three-button-pop-up...
+				ShowForceUpdateSignal.Dispatch ();
 				Fail ();
 			}
 		}
