@@ -55,7 +55,7 @@ namespace HiddenGame.Tests
 		}
 
 		[Fact]
-		public void SetLanguageReloadsTheEpisodeInTheNewLanguage()
+		public void SetLanguageReloadsTheEpisodeInTheNewLanguageOrInEnglish()
 		{
 			using (var game = new Game())
 			{
@@ -69,6 +69,11 @@ namespace HiddenGame.Tests
 				Assert.Equal("oberon_part1", game.Player.CurrentEpisode.Id);
 				Assert.True(game.RunUntil(() => (game.Get<IStorageService>().LoadSettings() ?? new GameSettings()).Language == SystemLanguage.German));
 				Assert.True(game.RunUntil(() => game.Host.Tracking.Hits.Any(h => h.Contains("language_change"))));
+
+				// French, supported, has no text files: the general and the episode's texts are English.
+				game.Get<SetLanguageSignal>().Dispatch(SystemLanguage.French);
+				Assert.True(game.RunUntil(() => Localization.GetText("oberon_part1.find_knife.Name") == "Search the theatre"));
+				Assert.Equal("Investigate", Localization.GetText("findclueinscenetask.button"));
 			}
 		}
 	}

@@ -105,16 +105,24 @@ namespace Alsanor.HiddenGame.Model.Localization
 
 		/// <summary>
 		/// Loads the episode's texts in the current language, from the app for a bundled episode
-		/// and from the download cache otherwise; English stands in for a missing language. The
-		/// episode texts are replaced when the file has been read.
+		/// and from the download cache otherwise. The English texts are read first and the
+		/// language's replace them once read, so English stands in for a missing language: the
+		/// loaders call back only for a file that was read.
 		/// </summary>
 		public static void LoadEpisode(string episodeId)
 		{
 			_episodeId = episodeId;
-			LoadEpisode(episodeId, Language.ToIsoCode());
+			string languageId = Language.ToIsoCode();
+			LoadEpisode(episodeId, FALLBACK_LANGUAGE, () =>
+			{
+				if (languageId != FALLBACK_LANGUAGE)
+				{
+					LoadEpisode(episodeId, languageId, null);
+				}
+			});
 		}
 
-		private static void LoadEpisode(string episodeId, string languageId)
+		private static void LoadEpisode(string episodeId, string languageId, Action then)
 		{
 			BaseLoader loader = GameConstants.IsBundledEpisode(episodeId) ? (BaseLoader) new WWWLoader(true) : new AAContentLoader();
 			loader.LoadTextAsync(DataConstants.GetEpisodeLocalizationUrl(episodeId, languageId), json =>
@@ -123,14 +131,14 @@ namespace Alsanor.HiddenGame.Model.Localization
 				{
 					SetEpisodeDict(Parse(json));
 				}
-				else if (languageId != FALLBACK_LANGUAGE)
-				{
-					LoadEpisode(episodeId, FALLBACK_LANGUAGE);
-				}
-				else
+				else if (languageId == FALLBACK_LANGUAGE)
 				{
 					AlsanorDebug.LogWarning("Localization: no texts for episode " + episodeId);
 					SetEpisodeDict(null);
+				}
+				if (then != null)
+				{
+					then();
 				}
 			});
 		}
