@@ -10,7 +10,6 @@ using Alsanor.HiddenGame.Model.Player.Progress;
 using Alsanor.HiddenGame.Model.UI;
 using Alsanor.HiddenGame.Service;
 using Alsanor.HiddenGame.Service.Configuration;
-using Alsanor.HiddenGame.Views.Common;
 using Alsanor.InAppPurchase;
 using Alsanor.Tracking;
 using UnityEngine;
