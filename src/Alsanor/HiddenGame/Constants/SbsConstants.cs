@@ -166,9 +166,9 @@ namespace Alsanor.HiddenGame.Constants
                     }
                     else
                     {
-                        // The file text is used exactly as read, so trailing whitespace or a
-                        // newline would make every dictionary lookup miss.
-                        _sbsEnvironmentId = environmentTextAsset.text;
+                        // Surrounding whitespace and newlines are trimmed from the file text so
+                        // the dictionary lookups match.
+                        _sbsEnvironmentId = environmentTextAsset.text.Trim();
                     }
                 }
                 
