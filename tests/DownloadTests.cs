@@ -4,6 +4,7 @@ using System.IO;
 using System.Threading;
 using Alsanor.HiddenGame.Controller;
 using Alsanor.HiddenGame.Model.UI;
+using Alsanor.HiddenGame.Service.CDNService;
 using Alsanor.HiddenGame.Views.Common;
 using Xunit;
 
@@ -64,6 +65,12 @@ namespace HiddenGame.Tests
 				game.Host.Cdn.Online = true;
 				popups[0].buttonCallbacks[0]();
 				Assert.True(game.RunUntil(() => game.Player.CurrentEpisode.Id == Episode));
+
+				// The finished download shows no progress of a later update of the episode.
+				bool progressShown = false;
+				game.Get<ShowDownloadProgressSignal>().AddListener((shown, filesLeft) => progressShown |= shown);
+				game.Get<AAContentManager>().UpdateEpisode(Episode, 5);
+				Assert.False(game.RunUntil(() => progressShown, 120));
 			}
 		}
 	}

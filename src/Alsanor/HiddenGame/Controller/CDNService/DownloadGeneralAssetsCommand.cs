@@ -130,6 +130,7 @@ namespace Alsanor.HiddenGame.Controller.CDNService
 			ShowPopup(false);
 			// Retrying adds the progress handler again; ShowPopup(false) has already removed the
 			// background listener.
+			AAContentManager.ProgressUpdated -= HandleProgressUpdated;
 			StartDownloading();
 		}
 
