@@ -12,7 +12,7 @@ namespace Alsanor.HiddenGame.Controller.Common
     
 	public class InitGameSettingsCommand : Command
 	{
-		private const string REGEX_IOS_VERSION_NUMBER = "iPhone OS (\\d)";
+		private const string REGEX_IOS_VERSION_NUMBER = "iPhone OS (\\d+)";
 		private const int IOS_VERSION_NOTIFICATION_REQUEST_NEEDED = 8;
 
 		[Inject]
@@ -61,8 +61,8 @@ namespace Alsanor.HiddenGame.Controller.Common
 					if (match.Success)
 					{
 						// iOS below major version 8 needs no permission request, so it is allowed
-						// directly. On 8 and above the flag stays false. The regex captures only
-						// one digit, so "iPhone OS 10" reads as 1.
+						// directly. On 8 and above the flag stays false. The regex captures all
+						// digits of the major version, so "iPhone OS 10" reads as 10.
 						gameSettings.AllowNotifications = int.Parse (match.Groups [1].Value) < IOS_VERSION_NOTIFICATION_REQUEST_NEEDED;
 					}
 				}
