@@ -126,6 +126,13 @@ namespace HiddenGame.Tests
 				Assert.True(game.RunUntilStarted(MainView.MainMenuScene));
 				Assert.Equal(3, game.Player.NumTotalSessions);
 				Assert.True(game.Player.CrashedInLast24Hours);
+
+				// A player who declined the rating is not asked again on the same version.
+				game.Player.RateApp = RateApp.No;
+				game.Get<SaveCurrentPlayerSignal>().Dispatch();
+				game = game.Restart();
+				Assert.True(game.RunUntilStarted(MainView.MainMenuScene));
+				Assert.Equal(RateApp.No, game.Player.RateApp);
 			}
 			finally
 			{

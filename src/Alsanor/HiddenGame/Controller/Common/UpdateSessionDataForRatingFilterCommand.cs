@@ -40,7 +40,7 @@ namespace Alsanor.HiddenGame.Controller.Common
 			//store only version changes after ignoring the rating prompt -> !(no||later)
 			if (Player.RateApp == Model.Player.RateApp.No &&
 				Player.BuildVersion != null &&
-				string.Compare (Player.BuildVersion, buildVersion, StringComparison.OrdinalIgnoreCase) != 0
+				string.Compare (Player.BuildVersion, buildVersion, StringComparison.OrdinalIgnoreCase) == 0
 			) {
 				return;
 			}
