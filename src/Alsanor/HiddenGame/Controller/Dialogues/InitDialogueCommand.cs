@@ -75,9 +75,11 @@ namespace Alsanor.HiddenGame.Controller.Dialogues
                     LayerLayout layout = new LayerLayout(backgroundSprite.name, 0, 0f, 0f, (int)backgroundSprite.rect.width, (int)backgroundSprite.rect.height);
                     _backgroundSprites = new List<LayerSprite>();
                     _backgroundSprites.Add(new LayerSprite(layout, backgroundSprite));
+                    CheckCharacterAndBackgroundLoaded();
                 }
             } else {
                 _backgroundSprites = new List<LayerSprite>();
+                CheckCharacterAndBackgroundLoaded();
             }
         }
 
@@ -111,7 +113,7 @@ namespace Alsanor.HiddenGame.Controller.Dialogues
                     LoaderService.LoadCharacterData(cId, Player.CurrentEpisode.Id, CharacterDataLoaded);
                 });
             } else {
-                SetupDialogueScene();
+                CheckCharacterAndBackgroundLoaded();
             }
         }
 
