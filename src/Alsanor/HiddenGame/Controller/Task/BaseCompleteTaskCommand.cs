@@ -181,6 +181,7 @@ namespace Alsanor.HiddenGame.Controller.Task
 			{
 				this.Player.CurrentTask = null;
 			}
+			this.ShowMainMenuSignal.Dispatch(true);
 		}
 
         /// <summary>
