@@ -59,6 +59,7 @@ namespace Alsanor.HiddenGame.Controller.Task
 			// Drops the task's item reference because the current task is not cleared for
 			// challenges.
 			this.Player.CurrentTask.Item = null;
+			CleanUpSignalsAndSound();
 			base.Release();
 		}
 	}
