@@ -155,7 +155,7 @@ namespace Alsanor.HiddenGame.Model.Player.Progress
 			RateApp = RateApp.Later;
 			// Progress is cleared only when the linked episode still matches the first bundled id;
 			// on a fresh object _currentEpisode is null and this is skipped.
-			if(CurrentEpisode != null && CurrentEpisodeId == CurrentEpisode.Id)
+			if(CurrentEpisode != null && _currentEpisodeId == CurrentEpisode.Id)
 				CurrentEpisode.SetProgressAndTriggerRelinkOfSubProgresses(null);
 	    }
 
@@ -422,7 +422,7 @@ namespace Alsanor.HiddenGame.Model.Player.Progress
 			get { return _totalScore; }
 			// Clamped between the current value and the cap, so the score never drops; lowering
 			// the cap below the current score still keeps the current score.
-			set { _totalScore = UnityEngine.Mathf.Clamp(value, _totalScore, MaxPossibleScore); }
+			set { _totalScore = UnityEngine.Mathf.Max(_totalScore, UnityEngine.Mathf.Min(value, MaxPossibleScore)); }
 		}
 		private int _masteryLock = -1;
 		public int MasteryLock
