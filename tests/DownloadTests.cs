@@ -26,6 +26,9 @@ namespace HiddenGame.Tests
 				Assert.True(game.RunUntilStarted(MainView.MainMenuScene));
 				var progress = new List<KeyValuePair<bool, int>>();
 				game.Get<ShowDownloadProgressSignal>().AddListener((shown, filesLeft) => progress.Add(new KeyValuePair<bool, int>(shown, filesLeft)));
+				string empty = Path.Combine(game.DataPath, "assets", "Episodes", "oberon_part3", Format);
+				Directory.CreateDirectory(empty);
+				File.WriteAllText(Path.Combine(empty, "manifest.json"), "{}");
 
 				game.Get<LoadEpisodeSignal>().Dispatch(Episode);
 
@@ -36,6 +39,12 @@ namespace HiddenGame.Tests
 				Assert.Contains(game.Host.Cdn.BaseUrl, File.ReadAllText(Path.Combine(cache, "localToRemote.json")));
 				Assert.Contains(progress, p => p.Key && p.Value > 0);
 				Assert.Equal(new KeyValuePair<bool, int>(false, 0), progress[progress.Count - 1]);
+
+				// An episode whose manifest offers no file to this app version is done at once.
+				string done = null;
+				game.Get<AAContentManager>().UpdateEpisode("oberon_part3", 5, id => done = id);
+				Assert.True(game.RunUntil(() => done != null));
+				Assert.Equal("oberon_part3", done);
 			}
 		}
 

@@ -137,6 +137,10 @@ namespace Alsanor.HiddenGame.Service.CDNService {
                     foreach (var filename in filesList) {
                         var fn = filename;
                         dls.GetFileAsync(filename, TIMEOUT_DOWNLOAD_FILE, s => {
+                            // Responses arriving after this run was aborted are ignored.
+                            if (!success) {
+                                return;
+                            }
                             if (s == null) {
                                 AlsanorDebug.LogWarningFormatted("Couldn't download file {0}", fn);
                                 success = false;
@@ -166,7 +170,7 @@ namespace Alsanor.HiddenGame.Service.CDNService {
                     requestsCompleted=true;
                     // Covers an empty file list and downloads that all finished synchronously,
                     // since the per-file check could not fire before requestsCompleted was set.
-                    if (pendingFiles[episodeId].IsNullOrEmptyList()) {
+                    if (!pendingFiles.ContainsKey(episodeId) || pendingFiles[episodeId].IsNullOrEmptyList()) {
                         CallPendingCallbacks(episodeId, episodeId);
                     }
                 } else {
