@@ -259,9 +259,14 @@ namespace Alsanor.HiddenGame.Service.CDNService
                     }
                     else
                     {
-                        // An empty response drops every queued request without calling their
-                        // callbacks; only this request's callback gets null.
+                        // An empty response drops every queued request; their callbacks and
+                        // this request's callback all get null.
+                        var dropped = queue.ToArray();
                         queue.Clear();
+                        foreach (var pending in dropped)
+                        {
+                            pending.callback(null);
+                        }
                         callback(null);
                     }
                 });
