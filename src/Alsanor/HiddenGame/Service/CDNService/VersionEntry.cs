@@ -32,9 +32,9 @@ namespace Alsanor.HiddenGame.Service.CDNService
 		{
 			get {
 				var fileName = Path.GetFileNameWithoutExtension(url);
-				// Returns the text from the last underscore onward, including the underscore. It
-				// throws if the file name has no underscore.
-				return fileName.Substring(fileName.LastIndexOf("_"));
+				// Returns the text after the last underscore, excluding the underscore. It
+				// returns the whole file name if the file name has no underscore.
+				return fileName.Substring(fileName.LastIndexOf("_") + 1);
 			}
 		}
 
