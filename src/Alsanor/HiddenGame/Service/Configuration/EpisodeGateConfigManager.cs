@@ -73,9 +73,9 @@ namespace Alsanor.HiddenGame.Service.Configuration
         /// <param name="currentEpisodeId">Episode identifier.</param>
         public TimeSpan TimeUntilReleaseOfNextEpisode(string currentEpisodeId)
         {
-			// Uses Player.CurrentEpisodeId rather than the currentEpisodeId argument for the
+			// Uses the currentEpisodeId argument for the
 			// release date.
-			var releaseDateOfNextEpisode = EpisodeManager.GetNextEpisodeReleaseDate(Player.CurrentEpisodeId);
+			var releaseDateOfNextEpisode = EpisodeManager.GetNextEpisodeReleaseDate(currentEpisodeId);
 
             var ret = releaseDateOfNextEpisode - TimeService.CurrentTime;
 
