@@ -117,6 +117,11 @@ namespace HiddenGame.Tests
 				Assert.False(episodes.NextEpisodeUnlocked(First));
 				MoveClock(game, TimeSpan.FromHours(hours + 1));
 				Assert.True(episodes.NextEpisodeUnlocked(First));
+
+				// The episode after the next is not out yet: asked while the first episode is
+				// current, its gate still waits for the release, however long ago the next ended.
+				game.Player.GlobalProgress[Next] = new GlobalEpisodeProgress { DateFinished = game.Player.GlobalProgress[First].DateFinished };
+				Assert.False(episodes.NextEpisodeUnlocked(Next));
 			}
 			using (var game = new Game())
 			{

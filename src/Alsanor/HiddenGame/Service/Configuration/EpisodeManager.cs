@@ -122,15 +122,12 @@ namespace Alsanor.HiddenGame.Service.Configuration
 			return prev >= 0 ? prev : -1;
 		}
 
-		/// <summary>
-		/// Uses the player's current episode, not the argument.
-		/// </summary>
 		public bool GetNextEpisodeIsReleased(string episodeId) {
-			return TimeService.CurrentTime >= GetNextEpisodeReleaseDate(Player.CurrentEpisodeId);
+			return TimeService.CurrentTime >= GetNextEpisodeReleaseDate(episodeId);
 		}
 
 		public bool GetNextEpisodeIsEarlyAccess(string episodeId) {
-			return TimeService.CurrentTime >= GetNextEpisodeEarlyAccessDate(Player.CurrentEpisodeId);
+			return TimeService.CurrentTime >= GetNextEpisodeEarlyAccessDate(episodeId);
 		}
 
 		private bool PrevEpisodeExists(string episodeId) {
@@ -199,7 +196,7 @@ namespace Alsanor.HiddenGame.Service.Configuration
 
 			if (Player.GlobalProgress.ContainsKey (previousEpisodeId) && Player.GlobalProgress [previousEpisodeId].IsFinished) {
 				//prev gate passed?         //gate unlocked?
-				if (EpisodeGateConfigManager.IsGateFinished (previousEpisodeId) || EpisodeGateConfigManager.GetNextEpisodeUnlockCost(Player.CurrentEpisode.Id) <= 0) {
+				if (EpisodeGateConfigManager.IsGateFinished (previousEpisodeId) || EpisodeGateConfigManager.GetNextEpisodeUnlockCost(previousEpisodeId) <= 0) {
 					return true;
 				}
 			}
