@@ -33,24 +33,29 @@ namespace Alsanor.HiddenGame.Service
 			}
 			
 			isLocked = true;
-						
-			using (WWW www = new WWW(url))
+			try
 			{
-				yield return www;
-				
-				if(www.error == null)
+				using (WWW www = new WWW(url))
 				{
-					callback(www.assetBundle);
-				} 
-				else 
-				{
-					AlsanorDebug.LogWarning (www.error, url);
-					callback(null);
+					yield return www;
+					
+					if(www.error == null)
+					{
+						callback(www.assetBundle);
+					} 
+					else 
+					{
+						AlsanorDebug.LogWarning (www.error, url);
+						callback(null);
+					}
 				}
-				// Released inside the using block only after the callback has run, so the callback
-				// finishes before the next download starts.
+			}
+			finally
+			{
+				// Released only after the callback has run, so the callback finishes before the
+				// next download starts; a throwing callback releases it too.
 				isLocked = false;
-		    }
+			}
 		}
 
 	    public override void LoadTextAsync(string relativeUrl, Action<string> callback)
