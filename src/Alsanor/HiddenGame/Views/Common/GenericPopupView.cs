@@ -84,12 +84,12 @@ namespace Alsanor.HiddenGame.Views.Common
 					buttons[i].onClick.RemoveAllListeners();
 					if (config.buttonCallbacks != null && i < config.buttonCallbacks.Length)
 					{
+						buttons[i].gameObject.SetActive(true);
 						buttons[i].onClick.AddListener(config.buttonCallbacks[i]);
 					}
 					else
 					{
-						// A button with no callback is hidden, and nothing in this method
-						// activates a button again.
+						// A button with no callback is hidden.
 						buttons[i].gameObject.SetActive(false);
 					}
 
