@@ -63,9 +63,13 @@ namespace Alsanor.HiddenGame.Views
 			}
 			catch (Exception ex)
 			{
-				// A failure to play or stop is only logged, so the view stays open without a
+				// A failure to stop is only logged; a failure to play ends the cutscene with a
 				// finished signal.
 				AlsanorDebug.LogWarning(ex.Message);
+				if (state)
+				{
+					CutsceneFinishedSignal.Dispatch();
+				}
 			}
 		}
 
