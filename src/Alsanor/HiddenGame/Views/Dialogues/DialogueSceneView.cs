@@ -238,8 +238,8 @@ namespace Alsanor.HiddenGame.Views.Dialogues
 
                 float frontX = _canvas.GetComponent<CanvasScaler>().referenceResolution.x;
                 // Scales the background so half of its total width fills the reference width.
-                // Example: reference 1024 and background 4096 wide multiply the scale by 0.125.
-                _backgroundContainer.transform.parent.localScale *= frontX / (backgroundSprites.GetSize().x * 2f);
+                // Example: reference 1024 and background 4096 wide multiply the scale by 0.5.
+                _backgroundContainer.transform.parent.localScale *= (frontX * 2f) / backgroundSprites.GetSize().x;
             }
         }
 
