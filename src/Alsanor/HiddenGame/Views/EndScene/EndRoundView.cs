@@ -707,7 +707,10 @@ namespace Alsanor.HiddenGame.Views.EndScene
                 UpdateAdditionalAmount(0);
                 // Computed from Reward.Value, not _puzzleEnergyValue, so the result is the same
                 // however many fly-ins had already finished.
-                UpdateRewardAmount(_rewardSprites[_puzzleTargetIndex], _rewardSprites[_puzzleTargetIndex].Reward.Value + _additionalEnergy);
+                if (_puzzleRewardsList.Count > 0)
+                {
+                    UpdateRewardAmount(_rewardSprites[_puzzleTargetIndex], _rewardSprites[_puzzleTargetIndex].Reward.Value + _additionalEnergy);
+                }
             }
         }
     }
