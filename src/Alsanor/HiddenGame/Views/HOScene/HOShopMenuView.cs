@@ -113,6 +113,7 @@ namespace Alsanor.HiddenGame.Views.HOScene {
         }
 
         public void PlayBoughtAnimation() {
+            EnableInteraction(false);
             _shopItemView.PlayBoughtAnimation();
             // Subscribed after starting the animation; the handler unsubscribes itself so a later
             // animation does not close the popup again.
