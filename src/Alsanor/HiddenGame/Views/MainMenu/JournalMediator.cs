@@ -32,6 +32,7 @@ namespace Alsanor.HiddenGame.Views.MainMenu
 		
 		//MediatorState
 		private bool _journalAnimating;
+		private bool _journalOpen;
 		
 		private ShowEpisodeGateTask episodeGateTask;
 
@@ -85,6 +86,7 @@ namespace Alsanor.HiddenGame.Views.MainMenu
 			// Cleared again only in HandleJournalAnimated, so back presses are ignored for the
 			// whole slide.
 			_journalAnimating = true;
+			_journalOpen = status;
 			View.MoveJournal(status, HandleJournalAnimated);
 			MoveBottomBarSignal.Dispatch(status);
 			PlaySFXSignal.Dispatch(status ? "journal_in" : "journal_out");
@@ -155,10 +157,10 @@ namespace Alsanor.HiddenGame.Views.MainMenu
 		
 		public void MainMenuSubviewShown(Type viewType)
 		{
-			if(viewType != View.GetType())
+			if(viewType != View.GetType() && _journalOpen)
 			{
-				// Any other subview forces a close. The view skips the animation if the journal is
-				// already closed, but the bottom bar, sound and map signals still fire.
+				// Any other subview forces a close of an open journal. An already closed journal
+				// is left alone, so no bottom bar, sound or map signals fire.
 				MoveJournal(false);
 			}
 		}
