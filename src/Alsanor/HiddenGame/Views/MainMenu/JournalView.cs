@@ -161,12 +161,17 @@ namespace Alsanor.HiddenGame.Views.MainMenu
 			var newItems = TaskItems.Where(tiv=>tiv.Task!=null && newTasks.Contains(tiv.Task));
 			var amount = newItems.Count();
 
+			if (amount == 0 && shown != null)
+			{
+				shown();
+			}
+
 			foreach(var newItem in newItems)
 			{
 				newItem.gameObject.SetActive(true);
 				newItem.PlayNewTaskAnimation(()=>{
 					// The callback fires once, after the last reveal animation. If no slot
-					// matches, it is never called.
+					// matches, it is called at once.
 					if(--amount <= 0 && shown != null)
 						shown();
 				});
