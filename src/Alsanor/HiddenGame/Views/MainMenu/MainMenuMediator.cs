@@ -289,6 +289,8 @@ namespace Alsanor.HiddenGame.Views.MainMenu
 				return;
 			}
 
+			// A listener left from an earlier episode's scene id is dropped first, so only one remains.
+			button.OnSceneButtonClicked.RemoveListener( HandleSceneButtonClicked );
 			button.OnSceneButtonClicked.AddListener( HandleSceneButtonClicked );
 			// Arguments in order: the HO game model, whether the scene is in
 			// DiscoveredScenesToShow, whether the scene just played gained mastery progress, and
