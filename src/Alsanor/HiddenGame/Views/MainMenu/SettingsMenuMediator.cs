@@ -127,10 +127,11 @@ namespace Alsanor.HiddenGame.Views.MainMenu {
 		}
 
 		public void MainMenuSubviewShown(Type viewType) {
-			// Opening any other subview closes this menu. Its own type is ignored because opening
-			// this menu dispatches this same signal.
-			if (viewType != View.GetType()) {
+			// Opening any other subview closes this menu if it is open. Its own type is ignored
+			// because opening this menu dispatches this same signal.
+			if (viewType != View.GetType() && View.gameObject.activeSelf) {
 				MoveMenu(false);
+				BackButtonView.PopBackButtonHandler(HandleBackButton);
 			}
 		}
 
