@@ -234,6 +234,8 @@ namespace Alsanor.HiddenGame.Views.MainMenu
 			
 			_costIcon.gameObject.SetActive(false);
 			_costLabel.text = string.Empty;
+			_panelTaskInfo.SetActive(true);
+			_costLabel.gameObject.SetActive(true);
 			
 			_animationEffectGameObjects.ForEach(go => go.SetActive(false));
 		}
