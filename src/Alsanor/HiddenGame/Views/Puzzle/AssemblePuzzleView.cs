@@ -159,7 +159,7 @@ namespace Alsanor.HiddenGame.Views.Puzzle
             connection.transform.SetParent(transform);
             connection.transform.localPosition = Vector3.zero;
 
-            if (_currentPiecesToMatchesDict.ContainsKey(pieceView.name))
+            if (_currentPiecesToMatchesDict.ContainsKey(pieceView.name) && _currentPiecesToMatchesDict[pieceView.name] != null)
             {
                 AssemblyPiece matchingPiece = _currentPiecesToMatchesDict[pieceView.name];
 
