@@ -23,6 +23,8 @@ namespace Alsanor.HiddenGame.Views.Puzzle
 
         private bool _playingIncorrectEffect;
 
+        private bool _listenersAdded;
+
         public int Id { get; private set; }
 
         public event Action<FingerprintPartView> OnDown = (a) => { };
@@ -55,10 +57,14 @@ namespace Alsanor.HiddenGame.Views.Puzzle
 
             _thumb._image.sprite = sprite;
 
-            PointerListener listener = GetComponent<PointerListener>();
+            if (!_listenersAdded)
+            {
+                _listenersAdded = true;
+                PointerListener listener = GetComponent<PointerListener>();
                 listener.onDown.AddListener(a => OnDown(this));
                 // Pointer up reports null, which the puzzle view treats as the end of a drag.
                 listener.onUp.AddListener(a => OnDown(null));
+            }
         }
 
         public void SwitchThumbnail(bool on)
