@@ -49,6 +49,7 @@ namespace Alsanor.HiddenGame.Views.Puzzle
             // The HUD is activated even when hiding, because the reverse animation has to play
             // before it can be deactivated.
             gameObject.SetActive (true);
+            StopAllCoroutines ();
             StartCoroutine (HudAnimationCoroutine (status));
         }
 
