@@ -44,6 +44,7 @@ namespace Alsanor.HiddenGame.Views.Puzzle.Timing
         private Animation _bulletAnimation;
         private bool _animationPaused;        
         private bool _fireDisabled;
+        private Coroutine _stageHitCoroutine;
         
         private TimingPuzzleCrosshairCollider _activeCrosshair;
         /// <summary>
@@ -111,7 +112,7 @@ namespace Alsanor.HiddenGame.Views.Puzzle.Timing
                         ProcessStageStart();
                         break;
                     case CrosshairStage.Hit:
-                        StartCoroutine(ProcessStageHit());
+                        _stageHitCoroutine = StartCoroutine(ProcessStageHit());
                         break;
                     case CrosshairStage.End:
                         ProcessStageEnd();
@@ -197,6 +198,12 @@ namespace Alsanor.HiddenGame.Views.Puzzle.Timing
 
         private void ResetCrosshairs()
         {
+            if (_stageHitCoroutine != null)
+            {
+                StopCoroutine(_stageHitCoroutine);
+                _stageHitCoroutine = null;
+            }
+
             ResetCrosshairAnimations();
 
             _crosshair1.gameObject.SetActive(false);
@@ -307,14 +314,17 @@ namespace Alsanor.HiddenGame.Views.Puzzle.Timing
 
             ActiveCrosshair.animation.Stop();
             ActiveCrosshair.animation.Blend(_crosshairFadingAnimation.name, 1, 0);
-            while (_animationPaused || ActiveCrosshair.animation.IsPlaying(_crosshairFadingAnimation.name))
+            while (ActiveCrosshair != null && (_animationPaused || ActiveCrosshair.animation.IsPlaying(_crosshairFadingAnimation.name)))
             {
                 yield return null;
             }
 
             _fireDisabled = false;
 
-            ActiveCrosshair.animation.Play();
+            if (ActiveCrosshair != null)
+            {
+                ActiveCrosshair.animation.Play();
+            }
         }
 
         public void FireOnTarget()
@@ -327,6 +337,7 @@ namespace Alsanor.HiddenGame.Views.Puzzle.Timing
             if (OnTarget)
             {
                 // Start goes to Hit and Hit goes to End, in the order the enum is declared.
+                OnTarget = false;
                 Stage++;
             }
             else
