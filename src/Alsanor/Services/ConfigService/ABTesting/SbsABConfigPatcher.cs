@@ -76,8 +76,8 @@ namespace Alsanor.Services.ConfigService.ABTesting
 		protected virtual JSONNode getChildForKey(JSONNode node, string key) 
 		{
 			int index;
-			// A numeric segment is tried as a position first, and as a name only after that.
-			if (int.TryParse(key, out index) && node[index] != null) 
+			// On arrays a numeric segment is tried as a position first, and as a name only after that.
+			if (node is JSONArray && int.TryParse(key, out index) && node[index] != null) 
 			{
 				return node[index];
 			} 
@@ -92,7 +92,7 @@ namespace Alsanor.Services.ConfigService.ABTesting
 		protected virtual void rewriteValue(JSONNode node, string key, JSONNode value)
 		{
 			int index;
-			// Unlike getChildForKey, positions apply only to arrays; on objects a numeric segment
+			// Like getChildForKey, positions apply only to arrays; on objects a numeric segment
 			// is used as a name.
 			if (node is JSONArray && int.TryParse(key, out index) && node[index] != null) 
 			{
