@@ -93,7 +93,7 @@ namespace Alsanor.Services.Core.Storage
 			
 			Assert.That(data != null, "Data should not be null");
 			
-			var metaPath = GetMetaPath(path, true);
+			var metaPath = GetMetaPath(GetPath(inputName), true);
 			if (File.Exists(metaPath))
 			{
 				var metaDataText = File.ReadAllText(metaPath);
