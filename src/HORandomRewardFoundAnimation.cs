@@ -112,9 +112,9 @@ public class
         {
             yield return null;
         }
-        // _foundItems is not decremented here, so after two rewards the next Play indexes
-        // images[2] unless it is reset elsewhere.
+        // _foundItems is decremented after the reset so the next Play reuses the freed slot index.
         Reset(label, _foundItems - 1);
+        _foundItems--;
     }
 
     /// <summary>
