@@ -82,7 +82,7 @@ public class HOSuperHintCommand : Command
 	{
 		if (IsClue (x))
 		{
-			return 1;
+			return IsClue (y) ? 0 : 1;
 		}
 
 		if (IsClue (y))
