@@ -73,7 +73,8 @@ public class HiddenVideoPlayer : MonoBehaviour
 
 	public void Play(string path, bool absolutePath = true) {
 
-		// Subscribed on every Play and removed only in HandleOnFinished.
+		// Subscribed once per Play and removed in HandleOnFinished.
+		_androidPlayer.OnFinished -= HandleOnFinished;
 		_androidPlayer.OnFinished += HandleOnFinished;
 
 		if(absolutePath) {
@@ -114,6 +115,7 @@ public class HiddenVideoPlayer : MonoBehaviour
 	private void ResetPlayer() {
 		_playing = false;
 		_time = 0;
+		_lastSubtitleShownTime = 0;
 	}
 
 	private void HandlePointerListener(PointerListener listener) {
