@@ -11,7 +11,7 @@ using Xunit;
 namespace HiddenGame.Tests
 {
 	/// <summary>
-	/// Job 2 (issue 11), downloads: an episode that is not bundled comes from the CDN stand-in.
+	/// Downloads: an episode that is not bundled comes from the CDN stand-in.
 	/// </summary>
 	public class DownloadTests
 	{

@@ -11,7 +11,7 @@ using Xunit;
 namespace HiddenGame.Tests
 {
 	/// <summary>
-	/// Job 5 (issue 11), energy: spending, and the recharge over time on the time stand-in's clock.
+	/// Energy: spending, and the recharge over time on the time stand-in's clock.
 	/// </summary>
 	public class EnergyTests
 	{

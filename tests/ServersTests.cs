@@ -11,7 +11,7 @@ using Xunit;
 namespace HiddenGame.Tests
 {
 	/// <summary>
-	/// Issue 9: the game's run on the server stand-ins (SBS backend and time server).
+	/// The game's run on the server stand-ins (SBS backend and time server).
 	/// </summary>
 	public class ServersTests
 	{
