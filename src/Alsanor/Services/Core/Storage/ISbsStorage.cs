@@ -23,7 +23,7 @@ namespace Alsanor.Services.Core.Storage
     /// <param name="name">A data name.</param>
     /// <param name="contents">A data contents.</param>
     /// <param name="format_version">A format version.</param>
-    void Save(string name, string contents, int format_version = -1);
+    void Save(string name, string contents, int format_version = SbsDataHelper.FORMAT_VERSION_NOT_SET);
 
     /// <summary>
     /// <para>Save data in the SBS Storage. Old data will be overwitten.</para>

@@ -52,7 +52,7 @@ namespace Alsanor.Services.Core.Storage
 				} 
 				else 
 				{					
-					sbsData = new SbsRichData(data, -1);
+					sbsData = new SbsRichData(data, SbsDataHelper.FORMAT_VERSION_NOT_SET);
 				}
 			}
 			
@@ -62,7 +62,7 @@ namespace Alsanor.Services.Core.Storage
 		/// <summary>
 		/// Read-only: every write or delete on this storage throws.
 		/// </summary>
-		protected override void SaveContents ( string outputName, string contents, int formatVersion = -1 )
+		protected override void SaveContents ( string outputName, string contents, int formatVersion = SbsDataHelper.FORMAT_VERSION_NOT_SET )
 		{
 			throw new InvalidOperationException("Cannot save assets into the Assets/Resources folder");
 		}

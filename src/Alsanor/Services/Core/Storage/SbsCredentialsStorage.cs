@@ -67,7 +67,7 @@ namespace Alsanor.Services.Core.Storage
       if (credentials.facebook_id != null)
         json[FB_ID] = credentials.facebook_id;
       
-      this.Save(STORAGE_NAME, json.ToJson(), -1);
+      this.Save(STORAGE_NAME, json.ToJson(), SbsDataHelper.FORMAT_VERSION_NOT_SET);
     }
   }
 

@@ -43,7 +43,7 @@ namespace Alsanor.Services.Core.Storage
 			}
 		}
 		
-		protected override void SaveContents(string outputName, string contents, int formatVersion = -1)
+		protected override void SaveContents(string outputName, string contents, int formatVersion = SbsDataHelper.FORMAT_VERSION_NOT_SET)
 		{
 			var sbsData = new SbsRichData(contents, formatVersion);
 			SaveContents(outputName, sbsData);
@@ -106,7 +106,7 @@ namespace Alsanor.Services.Core.Storage
 			} 
 			else 
 			{					
-				sbsData = new SbsRichData(data, -1);
+				sbsData = new SbsRichData(data, SbsDataHelper.FORMAT_VERSION_NOT_SET);
 			}
 			return sbsData;
 		}

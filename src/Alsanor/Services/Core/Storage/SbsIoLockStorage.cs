@@ -26,7 +26,7 @@ namespace Alsanor.Services.Core.Storage
 			}
 		}
 		
-		public void Save(string name, string contents, int formatVersion = -1)
+		public void Save(string name, string contents, int formatVersion = SbsDataHelper.FORMAT_VERSION_NOT_SET)
 		{
 			Assert.That(!string.IsNullOrEmpty(name), "Provided null or empty string as file name");
 			Assert.That(contents != null, "Provided null content object");
@@ -77,7 +77,7 @@ namespace Alsanor.Services.Core.Storage
 		}
 		
 		protected abstract void SaveContents(string name, SbsRichData data);
-		protected abstract void SaveContents(string name, string content, int formatVersion = -1);
+		protected abstract void SaveContents(string name, string content, int formatVersion = SbsDataHelper.FORMAT_VERSION_NOT_SET);
 		protected abstract SbsRichData LoadContents(string name);
 		protected abstract void DeleteContents(string name);
 		protected abstract void DeleteAllContents(string pattern);

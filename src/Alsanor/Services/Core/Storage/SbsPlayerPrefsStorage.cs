@@ -14,7 +14,7 @@ namespace Alsanor.Services.Core.Storage
 		public SbsPlayerPrefsStorage ()
 		{
 		}
-		protected override void SaveContents(string name, string contents, int formatVersion = -1)
+		protected override void SaveContents(string name, string contents, int formatVersion = SbsDataHelper.FORMAT_VERSION_NOT_SET)
 		{
 			PlayerPrefs.SetString(name, contents);
 		}
@@ -30,7 +30,7 @@ namespace Alsanor.Services.Core.Storage
 			if (PlayerPrefs.HasKey(inputName))
 			{
 				string data = PlayerPrefs.GetString(inputName);
-				sbsData =  new SbsRichData(data, -1);
+				sbsData =  new SbsRichData(data, SbsDataHelper.FORMAT_VERSION_NOT_SET);
 			}
 			return sbsData;
 		}
