@@ -27,7 +27,7 @@ namespace Alsanor.InAppPurchase {
 		protected List<string> _validatedTransactions;
 
 		protected ProductsLoadedEventHandler _productsLoadedEvent;
-		protected ShouldFinishTransactionEventEventHandler _shouldFinishTransactionEvent;
+		protected ShouldFinishTransactionEventHandler _shouldFinishTransactionEvent;
 		protected TransactionSucceededEventHandler _transactionSucceededEvent;
 		protected TransactionDeferredEventHandler _transactionDeferredEvent;
 		protected TransactionCancelledEventHandler _transactionCancelledEvent;
@@ -102,7 +102,7 @@ namespace Alsanor.InAppPurchase {
 				_productsLoadedEvent = value;
 			}
 		}
-		public ShouldFinishTransactionEventEventHandler ShouldFinishTransactionEvent {
+		public ShouldFinishTransactionEventHandler ShouldFinishTransactionEvent {
 			set {
 				_shouldFinishTransactionEvent = value;
 			}

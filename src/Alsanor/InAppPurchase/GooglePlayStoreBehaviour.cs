@@ -25,8 +25,8 @@ namespace Alsanor.InAppPurchase {
 		/// <summary>
 		/// For Google Play the argument is only a product id; the error code is always Unknown.
 		/// </summary>
-		public void TransactionFailed (string productIdAndErrorCode) {
-			store.TransactionFailed(productIdAndErrorCode);
+		public void TransactionFailed (string productId) {
+			store.TransactionFailed(productId);
 		}
 	}
 }

@@ -29,7 +29,7 @@ namespace Alsanor.InAppPurchase
     /// Returns Promise&lt;bool&gt;, so the handler can decide asynchronously whether to finish the
     /// transaction.
     /// </summary>
-    public delegate Promise<bool> ShouldFinishTransactionEventEventHandler(Transaction transaction);
+    public delegate Promise<bool> ShouldFinishTransactionEventHandler(Transaction transaction);
 
     public delegate void TransactionFailedEventHandler(string productId, TransactionErrorCode errorCode);
 
@@ -45,7 +45,7 @@ namespace Alsanor.InAppPurchase
         /// Handlers can only be assigned and cannot be read back.
         /// </summary>
         ProductsLoadedEventHandler ProductsLoadedEvent { set; }
-        ShouldFinishTransactionEventEventHandler ShouldFinishTransactionEvent { set; }
+        ShouldFinishTransactionEventHandler ShouldFinishTransactionEvent { set; }
         TransactionSucceededEventHandler TransactionSucceededEvent { set; }
         TransactionDeferredEventHandler TransactionDeferredEvent { set; }
         TransactionCancelledEventHandler TransactionCancelledEvent { set; }

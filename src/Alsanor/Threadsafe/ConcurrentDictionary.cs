@@ -108,7 +108,7 @@ namespace Alsanor.Threadsafe{
         /// Returns a copy of the keys made under the lock, so later changes do not affect it and it
         /// can be iterated without locking.
         /// </summary>
-        public K[] GeKsArray()
+        public K[] GetKeysArray()
         {
             lock (syncLock)
             {

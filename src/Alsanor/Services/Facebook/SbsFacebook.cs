@@ -54,12 +54,10 @@ namespace Alsanor.Services.Facebook
         /// <param name="facebookId">Facebook identifier.</param>
         public virtual Promise<bool> AssociateWithFacebookIdAsync(string facebookId)
         {
-            var promise = Promise.WithAction ( () => 
+            return Promise.WithAction ( () => 
             {
                 return AssociateWithFacebookId(facebookId);
             });
-
-            return promise;
         }
 
         private List<string> GetAssociatedFacebookIdsFromResponse(string facebookId, SbsResponse response)
@@ -75,9 +73,9 @@ namespace Alsanor.Services.Facebook
 
                 result = new List<string>();
 
-                foreach (var key in dataField)
+                foreach (var userId in dataField)
                 {
-                    result.Add(key.ToString());
+                    result.Add(userId.ToString());
                 }
             }
             else if (response.StatusCode.In( 200, 204 ))

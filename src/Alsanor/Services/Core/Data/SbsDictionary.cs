@@ -62,13 +62,12 @@ namespace Alsanor.Services.Core.Data {
 		/// <param name="key"></param>
 		public List<SbsDictionary> GetCollection(string key = null) {
 			JsonData node = GetNode(key);
-			List<SbsDictionary> dict = new List<SbsDictionary>();
+			List<SbsDictionary> collection = new List<SbsDictionary>();
 			// The node must be a JSON array; each element is wrapped, not copied.
 			for (int i = 0; i < node.Count; i++) {
-				JsonData x = node[i];
-				dict.Add(new SbsDictionary(x));
+				collection.Add(new SbsDictionary(node[i]));
 			}
-			return dict;
+			return collection;
 		}
 
 		/// <summary>

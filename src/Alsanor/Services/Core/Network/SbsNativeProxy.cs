@@ -51,11 +51,9 @@ namespace Alsanor.Services.Core.Network
 				return null;
 			}					
 
-			WebProxy webProxy = new WebProxy() {
+			return new WebProxy() {
 				Address = new Uri ("http://"+host+":"+port)
 			};
-
-			return webProxy;
 		}
 
 		/// <summary>

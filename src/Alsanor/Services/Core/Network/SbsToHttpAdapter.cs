@@ -148,16 +148,16 @@ namespace Alsanor.Services.Core.Network
 		/// </summary>
 		private HttpWebRequest AddEtag(SbsRequest sbsRequest, HttpWebRequest httpRequest)
 		{
-			string path = sbsRequest.ETag;
-			if (path != null)
+			string etag = sbsRequest.ETag;
+			if (etag != null)
 			{
 				if (httpRequest.Method == HttpMethod.GET.ToString())
 				{
-					httpRequest.Headers.Add(HttpRequestHeader.IfNoneMatch, path);
+					httpRequest.Headers.Add(HttpRequestHeader.IfNoneMatch, etag);
 				}
 				else if (httpRequest.Method == HttpMethod.PUT.ToString())
 				{
-					httpRequest.Headers.Add(HttpRequestHeader.IfMatch, path);
+					httpRequest.Headers.Add(HttpRequestHeader.IfMatch, etag);
 				}
 			}
 			
