@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Alsanor.HiddenGame.Constants;
 using Alsanor.HiddenGame.Controller;
 using Alsanor.HiddenGame.Model.Player.Progress;
 using Alsanor.HiddenGame.Model.Player.Setting;
@@ -39,12 +40,12 @@ namespace HiddenGame.Tests
 				Assert.True(game.RunUntilStarted(MainView.MainMenuScene));
 				// A new player starts one short of full, long overdue: the recharge fills it.
 				Assert.True(game.RunUntil(() => game.Player.FullEnergy));
-				Assert.Equal(75, game.Player.Energy);
+				Assert.Equal(GameConstants.MAX_PLAYER_ENERGY, game.Player.Energy);
 
 				game.Get<ModifyPlayerEnergySignal>().Dispatch(-10);
 				int spentAt = Now(game);
 				Assert.Equal(65, game.Player.Energy);
-				Assert.InRange(game.Player.NextEnergyRechargeDate, spentAt + 119, spentAt + 121);
+				Assert.InRange(game.Player.NextEnergyRechargeDate, spentAt + GameConstants.RECHARGE_ENERGY_TIME_IN_SECONDS - 1, spentAt + GameConstants.RECHARGE_ENERGY_TIME_IN_SECONDS + 1);
 				game.RunUntil(() => false, 20);
 				Assert.Equal(65, game.Player.Energy);
 
@@ -58,7 +59,7 @@ namespace HiddenGame.Tests
 				MoveServerClock(game, TimeSpan.FromHours(1));
 				Assert.True(game.RunUntil(() => game.Player.Energy != 70));
 				game.RunUntil(() => false, 20);
-				Assert.Equal(75, game.Player.Energy);
+				Assert.Equal(GameConstants.MAX_PLAYER_ENERGY, game.Player.Energy);
 			}
 		}
 

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Alsanor.HiddenGame.Constants;
 using Alsanor.HiddenGame.Controller;
 using Alsanor.HiddenGame.Model.HOGame;
 using Alsanor.HiddenGame.Model.HOGame.Layout;
@@ -192,7 +193,7 @@ namespace HiddenGame.Tests
 				HOGameModel model = round.Model;
 				Assert.Same(model, round.Game.Get<GameState>().HOGameModel);
 				// The scene's cost is spent (the energy recharge may add to it meanwhile).
-				Assert.Equal(new[] { -10 }, energy.Where(e => e < 0));
+				Assert.Equal(new[] { -HOConstants.PLAY_SCENE_ENERGY_COST }, energy.Where(e => e < 0));
 				Assert.NotNull(scene.Episode.GetSceneBackground(scene.CompleteId));
 				// Mastery 0 of a scene of at most 4: 6 objects drawn from the 8 spots of set 1.
 				Assert.Equal(6, model.HiddenObjectsToFind.Count);

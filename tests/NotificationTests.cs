@@ -1,4 +1,5 @@
 using System.Linq;
+using Alsanor.HiddenGame.Constants;
 using Alsanor.HiddenGame.Controller;
 using Alsanor.HiddenGame.Controller.Notifications;
 using Alsanor.HiddenGame.Model.UI;
@@ -30,7 +31,7 @@ namespace HiddenGame.Tests
 				Assert.Equal(new[] { NotificationID.ENERGY_FULL, NotificationID.RETENTIION_1, NotificationID.RETENTIION_2, NotificationID.RETENTIION_3, NotificationID.RETENTIION_4 },
 					scheduled.Select(n => (NotificationID)n.requestCode).OrderBy(id => id).ToArray());
 				var energyFull = scheduled.Single(n => n.requestCode == (int)NotificationID.ENERGY_FULL);
-				Assert.InRange(energyFull.secondsFromNow, 64 * 120, 66 * 120);
+				Assert.InRange(energyFull.secondsFromNow, 64 * GameConstants.RECHARGE_ENERGY_TIME_IN_SECONDS, 66 * GameConstants.RECHARGE_ENERGY_TIME_IN_SECONDS);
 				Assert.Equal(3 * 24 * 60 * 60, scheduled.Single(n => n.requestCode == (int)NotificationID.RETENTIION_1).secondsFromNow);
 				Assert.False(energyFull.title.StartsWith("notification."));
 

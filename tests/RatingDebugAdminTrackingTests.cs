@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
 using System.Threading;
+using Alsanor.HiddenGame.Constants;
 using Alsanor.HiddenGame.Controller;
 using Alsanor.HiddenGame.Model.Player;
 using Alsanor.HiddenGame.Model.Tutorial;
@@ -255,15 +256,15 @@ namespace HiddenGame.Tests
 			{
 				Assert.True(game.RunUntilStarted(MainView.MainMenuScene));
 				game.Player.Cash = 999;
-				PlayerPrefs.SetString("jobsC2.marker", "x");
+				PlayerPrefs.SetString("reset_player_test.marker", "x");
 				PlayerPrefs.Save();
 
 				game.Get<ResetPlayerSignal>().Dispatch("oberon_part1");
 
 				Assert.True(game.RunUntil(() => game.Player.CurrentEpisode != null && game.CurrentView.View == MainView.MainMenuScene && game.CurrentView.Started));
-				Assert.Equal(15, game.Player.Cash);
+				Assert.Equal(GameConstants.DEFAULT_PLAYER_CASH, game.Player.Cash);
 				Assert.Equal("oberon_part1", game.Player.CurrentEpisode.Id);
-				Assert.False(PlayerPrefs.HasKey("jobsC2.marker"));
+				Assert.False(PlayerPrefs.HasKey("reset_player_test.marker"));
 			}
 		}
 

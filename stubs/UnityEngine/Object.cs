@@ -96,8 +96,7 @@ namespace UnityEngine
 			GameObject go = original as GameObject;
 			if ((object)go != null)
 			{
-				Dictionary<object, object> cloned;
-				return ObjectCloner.CloneGameObject(go, out cloned);
+				return ObjectCloner.CloneGameObject(go, out _);
 			}
 			Component component = original as Component;
 			if ((object)component != null)
