@@ -27,8 +27,7 @@ namespace Alsanor.HiddenGame.Service
             // Collect gathers every table result; with a single fetch it behaves like waiting on
             // that one table.
             Promise<object[]> allTablesDone = Promise.Collect(promises.ToArray());
-            Promise<Dictionary<string, Dictionary<string, string>>> localizationPromise = allTablesDone.Then(HandleDataFetched);
-            return localizationPromise;
+            return allTablesDone.Then(HandleDataFetched);
         }
 
         public static Promise<Dictionary<string, Dictionary<string, string>>> UpdateEpisodeLocalization(Episode episode)
@@ -64,8 +63,7 @@ namespace Alsanor.HiddenGame.Service
             // The tables merge in array order, so on a duplicate key the general sheet (added
             // last) overwrites dialogue and scene entries.
             Promise<object[]> allTablesDone = Promise.All(promises.ToArray());
-            Promise<Dictionary<string, Dictionary<string, string>>> localizationPromise = allTablesDone.Then(HandleDataFetched);
-            return localizationPromise;
+            return allTablesDone.Then(HandleDataFetched);
         }
 
         private static Promise<object> FetchDataAndAddPrefix(string folderName

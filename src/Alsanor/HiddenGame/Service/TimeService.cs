@@ -166,8 +166,7 @@ namespace Alsanor.HiddenGame.Service
                     else
                         yr += 1999;
 
-                    DateTime result2 = new DateTime(yr, mo, dy, hr, mm, sc);
-                    return result2;
+                    return new DateTime(yr, mo, dy, hr, mm, sc);
                 }
             } catch {
             }

@@ -41,15 +41,15 @@ namespace Alsanor.HiddenGame.Controller.Audio
         {
             if(!isInitialized)
             {
-                List<AudioClip> buco = Resources.LoadAll<AudioClip>("Audio/SFX").ToList();
-                buco.ForEach(delegate(AudioClip clip)
+                List<AudioClip> sfxClips = Resources.LoadAll<AudioClip>("Audio/SFX").ToList();
+                sfxClips.ForEach(delegate(AudioClip clip)
                 {
                     MasterAudio.AddSongToPlaylist("SFX", clip, false, 1, 1);
                 }
                 );
 
-                List<AudioClip> loco = Resources.LoadAll<AudioClip>("Audio/Jingle").ToList();
-                loco.ForEach(delegate(AudioClip clip)
+                List<AudioClip> jingleClips = Resources.LoadAll<AudioClip>("Audio/Jingle").ToList();
+                jingleClips.ForEach(delegate(AudioClip clip)
                 {
                     MasterAudio.AddSongToPlaylist("Jingle", clip, false, 1, 1);
                 }

@@ -169,9 +169,9 @@ namespace Alsanor.HiddenGame.Controller.Common
 		void SetEpisodeAsCurrentEpisode (Episode episode)
 		{
 			// Tracking and saving happen only when the current episode id really changes.
-			var newCurrentEpisodeId = Player.CurrentEpisodeId != episode.Id;
+			var episodeChanged = Player.CurrentEpisodeId != episode.Id;
 			Player.CurrentEpisode = episode;
-			if (newCurrentEpisodeId) {
+			if (episodeChanged) {
 				TrackingService.TrackEpisodeStart ();
 				SaveCurrentPlayerSignal.Dispatch ();
 			}

@@ -137,9 +137,9 @@ namespace Alsanor.HiddenGame.Controller.Task
 
 			this.TrackingService.TrackTaskCompleted(Task);
 			// comparing current open tasks with previous ones to find newly opened tasks
-			var currentOpenTasks = Task.Episode.OpenTasks.Where(task => !prevOpenTasks.Contains(task));
+			var newlyOpenedTasks = Task.Episode.OpenTasks.Where(task => !prevOpenTasks.Contains(task));
 
-			foreach (var newTask in currentOpenTasks)
+			foreach (var newTask in newlyOpenedTasks)
 			{
 				// don't show task in journal if task should start immediately
 				if (!newTask.StartImmediately)

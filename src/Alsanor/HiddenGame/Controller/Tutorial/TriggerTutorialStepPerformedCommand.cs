@@ -18,13 +18,13 @@ namespace Alsanor.HiddenGame.Controller.Tutorial
 
         protected abstract TutorialStep TutorialType { get; }
         /// <summary>
-        /// Despite the name, this checks that the step is current, not that it is completed.
+        /// True while this command's step is the current one, before it is completed.
         /// </summary>
-        protected bool TutorialStepCompleted { get { return TutorialConfigManager.CurrentTutorial == TutorialType; } }
+        protected bool IsCurrentTutorialStep { get { return TutorialConfigManager.CurrentTutorial == TutorialType; } }
 
         public override void Execute()
         {
-            if (TutorialStepCompleted)
+            if (IsCurrentTutorialStep)
                 TutorialStepPerformedSignal.Dispatch();		
         }
     }

@@ -65,8 +65,7 @@ namespace Alsanor.HiddenGame.Service.CDNService
 		public IEnumerable<string> GetRemoteUrls(int appVersion)
 		{
 			// Paths with no entry allowed for this version give null and are filtered out.
-			var paths = Keys.Select((file) => GetRemoteUrl(file, appVersion)).Where((url) => url != null);
-			return paths;
+			return Keys.Select((file) => GetRemoteUrl(file, appVersion)).Where((url) => url != null);
 		}
 
 		/// <summary>

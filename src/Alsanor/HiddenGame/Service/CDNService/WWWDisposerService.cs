@@ -41,8 +41,8 @@ namespace Alsanor.HiddenGame.Service.CDNService
 		private void CreateProxy()
 		{
 			proxy = new GameObject();
-			WWWDisposerProxy query = proxy.AddComponent<WWWDisposerProxy>();
-			query.Tick += HandleTick;
+			WWWDisposerProxy proxyComponent = proxy.AddComponent<WWWDisposerProxy>();
+			proxyComponent.Tick += HandleTick;
 			UpdatePendingDisposes();
 		}
 

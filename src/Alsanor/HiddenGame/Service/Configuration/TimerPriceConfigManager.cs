@@ -53,7 +53,7 @@ namespace Alsanor.HiddenGame.Service.Configuration
 			if (priceItem != null)
 			{
 				var factor = (double) timeLeftInMinutes / initialMinutes;
-				return (int) Math.Ceiling((double) (factor * priceItem.startCash));
+				return (int) Math.Ceiling(factor * priceItem.startCash);
 			}
 
 			return 1;
