@@ -412,7 +412,7 @@ namespace Alsanor.HiddenGame.Service
 	    private int GetRunningSceneNumber(Scene scene)
 	    {
 	        // as it should be independent from the  episode!
-	        return scene.Number + _episodeManager.GetEpisodeIndex(scene.Episode.Id)*5;
+	        return scene.Number + _episodeManager.GetEpisodeIndex(scene.Episode.Id)*GameConstants.SCENES_PER_EPISODE;
 	    }
 
 	    /// <summary>
@@ -423,7 +423,7 @@ namespace Alsanor.HiddenGame.Service
 	    {
 	        try
 	        {
-	            return _episodeManager.GetEpisodeIndex(_player.LastEpisodeId)*5 +
+	            return _episodeManager.GetEpisodeIndex(_player.LastEpisodeId)*GameConstants.SCENES_PER_EPISODE +
 	                   _player.GlobalProgress[_player.LastEpisodeId].PlayableScenes;
 	        }
 	        catch (System.Exception e)

@@ -7,6 +7,7 @@ namespace Alsanor.HiddenGame.Controller.Common
 	using static Alsanor.Services.SBS;
     using System.Collections.Generic;
 	using System.Linq;
+	using Alsanor.HiddenGame.Constants;
     
     /// <summary>
     /// Applies a list of rewards to the player, optionally updates the "rounds without reward"
@@ -67,7 +68,7 @@ namespace Alsanor.HiddenGame.Controller.Common
                     case PlayerItem.EnergyRefill:
                         if (! Player.FullEnergy) //only refill if not full
                         {
-                            Player.Energy = 75;
+                            Player.Energy = GameConstants.MAX_PLAYER_ENERGY;
                             gotNonBadgesRewards = true;
                         }
                         break;

@@ -5,6 +5,7 @@ namespace Alsanor.HiddenGame.Controller.Common
     using Alsanor.HiddenGame.Service;
     using Alsanor.HiddenGame.Util;
 	using UnityEngine;
+	using Alsanor.HiddenGame.Constants;
 	
 	/// <summary>
 	/// Listens every frame and adds recharged energy until energy is full, then unsubscribes.
@@ -50,10 +51,10 @@ namespace Alsanor.HiddenGame.Controller.Common
 					
 					if (availableEnergyRechargeTimes > 0)
 					{
-						var availableEnergy = availableEnergyRechargeTimes * 1;
+						var availableEnergy = availableEnergyRechargeTimes * GameConstants.RECHARGE_ENERGY_AMOUNT;
 						// Clamps to the 75 cap. For example, energy 73 with 3 recharges due adds
 						// 2.
-						var maxAddableEnergy = Mathf.Min(availableEnergy, 75 - Player.Energy);
+						var maxAddableEnergy = Mathf.Min(availableEnergy, GameConstants.MAX_PLAYER_ENERGY - Player.Energy);
 						
 						if (maxAddableEnergy > 0)
 						{
@@ -79,7 +80,7 @@ namespace Alsanor.HiddenGame.Controller.Common
 		{
 			//add 1 cause it will normally recharge the time till next recharge
 			var timePast = currentTime - Player.NextEnergyRechargeDate;
-			return 1 + timePast / 120;
+			return 1 + timePast / GameConstants.RECHARGE_ENERGY_TIME_IN_SECONDS;
 		}
 	}
 }

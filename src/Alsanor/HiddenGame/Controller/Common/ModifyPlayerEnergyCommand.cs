@@ -36,18 +36,18 @@ namespace Alsanor.HiddenGame.Controller.Common
 		    int currentTime = Threadsafe.Time.EpochTime(TimeService.CurrentTime);
         	
 			// At 75 or above no recharge is scheduled.
-			if (newEnergy < 75)
+			if (newEnergy < GameConstants.MAX_PLAYER_ENERGY)
 			{
 				// When leaving full energy, the recharge timer starts now.
 				if(Player.FullEnergy) {
-					Player.NextEnergyRechargeDate = currentTime + 120;
+					Player.NextEnergyRechargeDate = currentTime + GameConstants.RECHARGE_ENERGY_TIME_IN_SECONDS;
 				}
 				else if(Player.NextEnergyRechargeDate <= currentTime)
 				{
 					// Keeps the phase of an overdue timer. For example, with next 1000 and now
 					// 1250, 250 % 120 = 10, so the next recharge is 1250 - 10 + 120 = 1360.
-					var timePast = (currentTime - Player.NextEnergyRechargeDate) % 120;
-					Player.NextEnergyRechargeDate = currentTime - timePast + 120;
+					var timePast = (currentTime - Player.NextEnergyRechargeDate) % GameConstants.RECHARGE_ENERGY_TIME_IN_SECONDS;
+					Player.NextEnergyRechargeDate = currentTime - timePast + GameConstants.RECHARGE_ENERGY_TIME_IN_SECONDS;
 				}
         	
 				InitCheckEnergyRechargeSignal.Dispatch ();

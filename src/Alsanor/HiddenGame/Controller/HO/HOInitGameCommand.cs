@@ -111,11 +111,11 @@ namespace Alsanor.HiddenGame.Controller.HO
             // Rewards go only under plain hidden objects, never under clue containers. Passing
             // true to RandomElement lets each reward take a distinct object when there are
             // several.
-            List<HOContainer> getAllClues = HOGameModel.HiddenObjectsToFind.Where(obj => !(obj is ClueContainer)).ToList();
+            List<HOContainer> nonClueObjects = HOGameModel.HiddenObjectsToFind.Where(obj => !(obj is ClueContainer)).ToList();
             
             foreach (Reward reward in HOGameModel.Rewards)
             {
-                HOContainer rewardObject = getAllClues.RandomElement(true);
+                HOContainer rewardObject = nonClueObjects.RandomElement(true);
 
                 // A file part reward and a random reward each have their own slot, so a second
                 // reward of the same kind overwrites the first.
@@ -243,7 +243,7 @@ namespace Alsanor.HiddenGame.Controller.HO
         protected virtual void ProcessObjectsToActivate()
         {
             // The first four to find are the ones active at start.
-            HOGameModel.ActiveObjects = HOGameModel.HiddenObjectsToFind.Take(4).ToArray();
+            HOGameModel.ActiveObjects = HOGameModel.HiddenObjectsToFind.Take(HOConstants.HIDDEN_OBJECTS_TO_ACTIVATE).ToArray();
         }
 
         void HOSceneBackgroundLoaded(SceneBackground sceneBackground)

@@ -96,7 +96,7 @@ namespace Alsanor.HiddenGame.Controller.HO
             animationInfo = new HOItemFoundAnimationInfo();
             animationInfo.ho = _foundObject;
             animationInfo.multiplier = HOGameModel.ScoreMultiplier;
-            animationInfo.points = 10000;
+            animationInfo.points = HOConstants.HIDDEN_ITEM_POINT;
             animationInfo.clue = clue;
             animationInfo.isSuperHint = IsSuperHint;
             
@@ -196,9 +196,9 @@ namespace Alsanor.HiddenGame.Controller.HO
         {
             // Each find raises the multiplier by one, capped at 6, and resets its timer to that
             // level's duration. Example: at multiplier 2 the next find scores 3 × 10000.
-            HOGameModel.ScoreMultiplier = Mathf.Min(HOGameModel.ScoreMultiplier+1, 6);
+            HOGameModel.ScoreMultiplier = Mathf.Min(HOGameModel.ScoreMultiplier+1, HOConstants.MAX_MULTIPLIER);
             HOGameModel.ScoreMultiplierRemainingTime = HOConstants.DEFAULT_MULTIPLIER_DURATIONS[HOGameModel.ScoreMultiplier - 1];
-            HOGameModel.BaseScore += HOGameModel.ScoreMultiplier * 10000;
+            HOGameModel.BaseScore += HOGameModel.ScoreMultiplier * HOConstants.HIDDEN_ITEM_POINT;
         }
 
         void TrackFunnel()

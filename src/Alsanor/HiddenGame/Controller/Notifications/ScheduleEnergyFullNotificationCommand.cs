@@ -2,6 +2,7 @@ using strange.extensions.command.impl;
 using Alsanor.HiddenGame.Model.Localization;
 using Alsanor.HiddenGame.Model.Player;
 using Alsanor.HiddenGame.Model.Player.Progress;
+using Alsanor.HiddenGame.Constants;
 
 namespace Alsanor.HiddenGame.Controller.Notifications
 {
@@ -44,9 +45,9 @@ namespace Alsanor.HiddenGame.Controller.Notifications
         /// </summary>
         private int GetSecondsUntilEnergyFull()
         {
-          var missingEnergyPoints = 75 - Player.Energy;
+          var missingEnergyPoints = GameConstants.MAX_PLAYER_ENERGY - Player.Energy;
           
-          var energyFullAt = 120 * missingEnergyPoints;
+          var energyFullAt = GameConstants.RECHARGE_ENERGY_TIME_IN_SECONDS * missingEnergyPoints;
             
           var currentDateInSeconds = Threadsafe.Time.EpochTime() - Player.NextEnergyRechargeDate;
 

@@ -107,13 +107,13 @@ namespace Alsanor.HiddenGame.Controller.Notifications
             // It should be shown at the end of tutorial
             var currentEpisodeIndex = EpisodeManager.GetEpisodeIndex(Player.CurrentEpisode.Id);
             // Only the first request is tied to the tutorial, at episode index 1, task 3.
-            var shouldShowAfterTutorial = GameSettings.NotificationsRequestCount == 0 && currentEpisodeIndex == 1 && Player.AtTaskInEpisode == 3;
+            var shouldShowAfterTutorial = GameSettings.NotificationsRequestCount == 0 && currentEpisodeIndex == GameConstants.EPISODE_INDEX_NEEDED_FOR_FIRST_REQUEST && Player.AtTaskInEpisode == GameConstants.TASK_INDEX_NEEDED_FOR_FIRST_REQUEST;
 
             // Or 7 days after last asked ONLY if it's a repetitive task of at least 1h and only if it was asked less than 3 times and after tutorial
             var task = Player.CurrentTask as Setting.ITimedTask;
             // Example: asked on day 0, the request can repeat on day 7 or later, but only during a
             // timed task of 60 minutes or more and while fewer than 3 requests have been made.
-            var isTimeForRepetition = task != null && task.TimerPeriodInMinutes >= 60 && GameSettings.NotificationsRequestCount < 3 && currentEpisodeIndex > 1 && GameSettings.DateAskedForNotifications.AddDays(7) <= TimeService.CurrentTime;
+            var isTimeForRepetition = task != null && task.TimerPeriodInMinutes >= GameConstants.MIN_TIMER_LENGTH_FOR_NOTIFACTIONS_REQUEST_IN_MINUTES && GameSettings.NotificationsRequestCount < GameConstants.MAX_NOTIFICATIONS_REQUESTS && currentEpisodeIndex > 1 && GameSettings.DateAskedForNotifications.AddDays(GameConstants.BLOCK_NOTIFICATIONS_REQUEST_TIME_IN_DAYS) <= TimeService.CurrentTime;
 
             // The popup text must exist in the player's language, so other languages never see it.
             var isLanguageSupported = Array.Exists(SupportedLanguages.languages, l => l == GameSettings.Language);

@@ -139,10 +139,10 @@ namespace Alsanor.HiddenGame.Model.Player.Progress
 		/// </summary>
 		public void Reset()
 	    {
-			Energy = 74;
-			Cash = 15;
-			RegularHintCharge = 10;
-			SuperHintCharge = 3;
+			Energy = GameConstants.DEFAULT_PLAYER_ENERGY;
+			Cash = GameConstants.DEFAULT_PLAYER_CASH;
+			RegularHintCharge = GameConstants.DEFAULT_REGULAR_HINT_CHARGES;
+			SuperHintCharge = GameConstants.DEFAULT_SUPER_HINT_CHARGES;
 	        AllEpisodeIds = new List<string>();
 			CurrentEpisodeId = GameConstants.BUNDLED_EPISODES[0];
             ShownPuzzleTutorials = new List<string>();

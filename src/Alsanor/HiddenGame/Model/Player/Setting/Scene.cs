@@ -77,7 +77,7 @@ namespace Alsanor.HiddenGame.Model.Player.Setting {
 			get {
 				// Cost is 10 until mastery reaches MasteryLock-1, then 5; with a lock of 3,
 				// mastery 0 and 1 cost 10, mastery 2 costs 5.
-				return Progress.Mastery < (Progress.MasteryLock-1) ? 10 : 5;  
+				return Progress.Mastery < (Progress.MasteryLock-1) ? HOConstants.PLAY_SCENE_ENERGY_COST : HOConstants.PLAY_SCENE_ENERGY_COST_AT_MAX_MASTERY;  
 			}
 		}
 
