@@ -55,7 +55,7 @@ public abstract class SaveEpisodeProgressCommand : Command
         progress.StartedTimerTasks = progress.Episode.Tasks.Where(t => t.Progress is ITimerTaskProgress && ((ITimerTaskProgress)t.Progress).Started).ToDictionary(t => t.Id, t => ((ITimerTaskProgress)t.Progress).StartDate);
 		// Sum of collected file parts over every file part task; zero when there are none.
 		progress.FilePartsCollected = (progress.Episode.Tasks.Where(t => t.Progress is FindFilePartTaskProgress).Select(t => ((FindFilePartTaskProgress)t.Progress).FilePartsCollected)).Sum();
-        progress.FormatVersion = 3;
+        progress.FormatVersion = EpisodeProgress.FORMAT_VERSION;
 
         // Start time for the save duration logged by both callbacks.
         _time = Time.UtcNow();

@@ -8,6 +8,7 @@ using Alsanor.HiddenGame.Model.HOGame.Layout;
 using strange.extensions.signal.impl;
 using Alsanor.UguiExtensions.SpriteLibrary;
 using UnityEngine.EventSystems;
+using Alsanor.HiddenGame.Constants;
 
 
 namespace Alsanor.HiddenGame.Views.HOScene
@@ -89,7 +90,7 @@ namespace Alsanor.HiddenGame.Views.HOScene
             sr.sprite = backgroundSprite;
             sr.sortingOrder = environmentLayer.Depth;
             // Sorting layer ID 1 is fixed; depth from the layout orders layers inside it.
-            sr.sortingLayerID = 1;
+            sr.sortingLayerID = GameConstants.BACKGROUND_SORTING_LAYER;
             background.transform.localPosition = environmentLayer.Origin;
         }
 

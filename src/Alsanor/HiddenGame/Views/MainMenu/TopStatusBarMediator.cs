@@ -11,6 +11,7 @@ using Alsanor.Threadsafe;
 using System.Collections;
 using UnityEngine;
 using strange.extensions.mediation.impl;
+using Alsanor.HiddenGame.Constants;
 
 namespace Alsanor.HiddenGame.Views.MainMenu
 {
@@ -110,7 +111,7 @@ namespace Alsanor.HiddenGame.Views.MainMenu
 			View.EnergyLabel = player.Energy.ToString();
 			// 75 is the energy cap also used in the view's label; the view clamps this ratio to
 			// the range 0 to 1.
-			View.EnergyProgressBar = (float)player.Energy / 75f;
+			View.EnergyProgressBar = (float)player.Energy / GameConstants.MAX_PLAYER_ENERGY;
 
 			UpdateMoreEnergyTimer();
 

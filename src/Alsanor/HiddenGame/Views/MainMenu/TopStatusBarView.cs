@@ -51,7 +51,7 @@ namespace Alsanor.HiddenGame.Views.MainMenu
 			{
 				// Shows, for example, "40/75". The cap is fixed here and must match the mediator's
 				// divisor.
-				_energyLabel.text = string.Format(ENERGY_LABEL, value, 75);
+				_energyLabel.text = string.Format(ENERGY_LABEL, value, GameConstants.MAX_PLAYER_ENERGY);
 			}
 		}
 

@@ -14,7 +14,7 @@ namespace Alsanor.HiddenGame.Views.Puzzle
         private void HandleProgress(float progress)
         {
             // Above 98 percent revealed counts as solved, allowing for small unreachable areas.
-            if (progress > 0.98f)
+            if (progress > Constants.PuzzleConstants.DEFAULT_SWIPE_PUZZLE_PROGRESS_NEEDED)
             {
                 AlsanorDebug.Log("Puzzle solved!");
                 EndGame();

@@ -33,7 +33,7 @@ namespace Alsanor.HiddenGame.Model.Player.Progress
 		public bool FullEnergy
 		{
 			// Full at 75 or more; Reset starts at 74, so a new player is one short of full.
-			get { return Energy >= 75; }
+			get { return Energy >= GameConstants.MAX_PLAYER_ENERGY; }
 		}
 
         public int NextEnergyRechargeDate;
@@ -283,8 +283,8 @@ namespace Alsanor.HiddenGame.Model.Player.Progress
 						taskProgress.Complete(false);
 						if(task is FindFilePartInSceneTask)
 						{
-							var twoFingerScrollTask = (FindFilePartInSceneTask)task;
-							twoFingerScrollTask.Progress.FilePartsCollected = twoFingerScrollTask.FilePartsToFind;
+							var filePartTask = (FindFilePartInSceneTask)task;
+							filePartTask.Progress.FilePartsCollected = filePartTask.FilePartsToFind;
 						}
 					}
                     else if (StartedTimerTasks.ContainsKey(task.Id))
@@ -293,9 +293,9 @@ namespace Alsanor.HiddenGame.Model.Player.Progress
                     }
 					else if(task is FindFilePartInSceneTask)
 					{
-						var twoFingerScrollTask = (FindFilePartInSceneTask)task;
-						twoFingerScrollTask.Progress.FilePartsCollected = Math.Min(twoFingerScrollTask.FilePartsToFind, remainingFilePartsCollected);
-						remainingFilePartsCollected -= Math.Max(0, twoFingerScrollTask.Progress.FilePartsCollected);
+						var filePartTask = (FindFilePartInSceneTask)task;
+						filePartTask.Progress.FilePartsCollected = Math.Min(filePartTask.FilePartsToFind, remainingFilePartsCollected);
+						remainingFilePartsCollected -= Math.Max(0, filePartTask.Progress.FilePartsCollected);
 					}
 				}
 
@@ -405,7 +405,7 @@ namespace Alsanor.HiddenGame.Model.Player.Progress
 		{
 			Scene = scene;
 			Id = Scene.Id;
-			MasteryLock = 4;
+			MasteryLock = HOConstants.DEFAULT_MASTERY_LOCK;
 			if (scene.Episode.OpenTasks.Any(task => task.Item==scene && task.RequiredTasks.IsNullOrEmptyList()))
 				Discovered = true;
 		}
@@ -433,7 +433,7 @@ namespace Alsanor.HiddenGame.Model.Player.Progress
 				// The lock may only rise and must be at least 1; the stored value is capped at 9.
 				Check.Require(value >= _masteryLock, "Trying to set to a lower MasteryLock." );
 				Check.Require(value >= 1, "Trying to set to a MasteryLock < 1");
-				_masteryLock = UnityEngine.Mathf.Clamp(_masteryLock, value, 9);
+				_masteryLock = UnityEngine.Mathf.Clamp(_masteryLock, value, HOConstants.MAX_MASTERY_LOCK);
 			}
 		}
 

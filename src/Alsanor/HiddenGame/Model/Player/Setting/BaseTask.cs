@@ -8,6 +8,7 @@ using LitJson;
 using UnityEngine;
 
 using Alsanor.HiddenGame.Model.Player.Progress;
+using Alsanor.HiddenGame.Constants;
 
 using ITimedTask = Alsanor.HiddenGame.Model.Player.Setting.ITimedTask;
 using TimerProgress = Alsanor.HiddenGame.Model.Player.Progress.ITimerTaskProgress;
@@ -37,7 +38,7 @@ namespace Alsanor.HiddenGame.Model.Player.Setting
 
     public BaseTask()
     {
-      Points = 1;
+      Points = GameConstants.DEFAULT_TASK_POINTS;
       RequiredTasks = new List<ITask>();
       SceneAccesses = new List<SceneAccess>();
       Rewards = new List<Reward>();
@@ -353,10 +354,9 @@ namespace Alsanor.HiddenGame.Model.Player.Setting
     {
       get
       {
-        IEnumerable<ITask> tasks = _episode == null
+        return _episode == null
                 ? new List<ITask>()
                 : _episode.Tasks.Where(t => t.RequiredTasks.Contains(this));
-        return tasks;
       }
     }
 

@@ -1,4 +1,5 @@
 using Alsanor.HiddenGame.Model.Player.Progress;
+using Alsanor.HiddenGame.Constants;
 
 namespace Alsanor.HiddenGame.Model.Player.Setting
 {
@@ -10,7 +11,7 @@ namespace Alsanor.HiddenGame.Model.Player.Setting
 		/// <summary>
 		/// Examining a clue costs one badge unless the JSON sets another amount.
 		/// </summary>
-		private int _badges = 1;
+		private int _badges = GameConstants.DEFAULT_BADGES_COST;
 
 		public ExamineClueTask()
 		{

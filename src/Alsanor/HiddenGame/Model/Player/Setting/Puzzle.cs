@@ -2,6 +2,7 @@ using System;
 using LitJson;
 using System.Collections.Generic;
 using UnityEngine;
+using Alsanor.HiddenGame.Constants;
 
 namespace Alsanor.HiddenGame.Model.Player.Setting {
 	public class AssemblePuzzle : Puzzle
@@ -12,7 +13,7 @@ namespace Alsanor.HiddenGame.Model.Player.Setting {
 
 		public AssemblePuzzle(Episode episode, string id) : base(episode, id) {}
 
-		private int _distanceBuffer = 20;
+		private int _distanceBuffer = PuzzleConstants.DEFAULT_ASSEMBLE_PUZZLE_DISTANCE_BUFFER;
 		public int DistanceBuffer { get { return _distanceBuffer; } set { _distanceBuffer = value; } }
 	}
 
@@ -38,13 +39,13 @@ namespace Alsanor.HiddenGame.Model.Player.Setting {
 
         #region NumberOfInput
 
-        private int _numberOfInput = 4;
+        private int _numberOfInput = GameConstants.MIN_LOCK_PINS;
 
         public int NumberOfInput
         {
             get { return _numberOfInput; }
             // The lock always has 4 to 6 inputs; setting 3 gives 4 and 9 gives 6.
-            set { _numberOfInput = Mathf.Clamp(value, 4, 6); }
+            set { _numberOfInput = Mathf.Clamp(value, GameConstants.MIN_LOCK_PINS, GameConstants.MAX_LOCK_PINS); }
         }
 
         #endregion NumberOfInput
@@ -119,10 +120,10 @@ namespace Alsanor.HiddenGame.Model.Player.Setting {
 		/// </summary>
 		protected override string SpriteId { get { return (RelatedClueId != null ? RelatedClueId.ToLower() : base.SpriteId); } }
 
-		private int _bonusEnergyReward = 20;
+		private int _bonusEnergyReward = PuzzleConstants.DEFAULT_PUZZLE_ENERGY_REWARD;
 		public int BonusEnergyReward { get { return _bonusEnergyReward; } set { _bonusEnergyReward = value; } }
 
-		private int _timeLimitInSeconds = 20;
+		private int _timeLimitInSeconds = PuzzleConstants.DEFAULT_PUZZLE_TIME;
 		public int TimeLimitInSeconds { get { return _timeLimitInSeconds; } set { _timeLimitInSeconds = value; } }
 	}
 

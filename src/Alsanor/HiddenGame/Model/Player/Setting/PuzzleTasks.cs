@@ -1,4 +1,5 @@
 using Alsanor.HiddenGame.Model.Player.Progress;
+using Alsanor.HiddenGame.Constants;
 
 namespace Alsanor.HiddenGame.Model.Player.Setting
 {
@@ -8,7 +9,7 @@ namespace Alsanor.HiddenGame.Model.Player.Setting
     /// </summary>
     public class RotatingTilesPuzzleTask : BaseTask<TaskProgress<RotatingTilesPuzzleTask>, RotatingTilesPuzzle>
     {
-        private int _badges = 1;
+        private int _badges = GameConstants.DEFAULT_BADGES_COST;
 
         public RotatingTilesPuzzleTask()
         {
@@ -32,7 +33,7 @@ namespace Alsanor.HiddenGame.Model.Player.Setting
     /// </summary>
     public class TimingPuzzleTask : BaseTask<TaskProgress<TimingPuzzleTask>, TimingPuzzle>
     {
-        private int _badges = 1;
+        private int _badges = GameConstants.DEFAULT_BADGES_COST;
 
         public TimingPuzzleTask()
         {
@@ -56,7 +57,7 @@ namespace Alsanor.HiddenGame.Model.Player.Setting
     /// </summary>
     public class TakeFingerprintsPuzzleTask : BaseTask<TaskProgress<TakeFingerprintsPuzzleTask>, TakeFingerprintsPuzzle>
     {
-        private int _badges = 1;
+        private int _badges = GameConstants.DEFAULT_BADGES_COST;
 
         public TakeFingerprintsPuzzleTask()
         {
@@ -80,7 +81,7 @@ namespace Alsanor.HiddenGame.Model.Player.Setting
     /// </summary>
     public class FingerprintsPuzzleTask : BaseTask<TaskProgress<FingerprintsPuzzleTask>, FingerprintsPuzzle>
     {
-        private int _badges = 1;
+        private int _badges = GameConstants.DEFAULT_BADGES_COST;
         public FingerprintsPuzzleTask()
         {
         }
@@ -103,7 +104,7 @@ namespace Alsanor.HiddenGame.Model.Player.Setting
     /// </summary>
     public class AssemblePuzzleTask : BaseTask<TaskProgress<AssemblePuzzleTask>, AssemblePuzzle>
     {
-        private int _badges = 1;
+        private int _badges = GameConstants.DEFAULT_BADGES_COST;
         public AssemblePuzzleTask()
         {
         }
@@ -126,7 +127,7 @@ namespace Alsanor.HiddenGame.Model.Player.Setting
     /// </summary>
     public class LockPickPuzzleTask : BaseTask<TaskProgress<LockPickPuzzleTask>, LockPickPuzzle>
     {
-        private int _badges = 1;
+        private int _badges = GameConstants.DEFAULT_BADGES_COST;
 
         public LockPickPuzzleTask()
         {
@@ -149,7 +150,7 @@ namespace Alsanor.HiddenGame.Model.Player.Setting
     /// </summary>
     public class SwipePuzzleTask : BaseTask<TaskProgress<SwipePuzzleTask>, SwipePuzzle>
     {
-        private int _badges = 1;
+        private int _badges = GameConstants.DEFAULT_BADGES_COST;
         public SwipePuzzleTask()
         {
         }

@@ -1,11 +1,12 @@
 using Alsanor.HiddenGame.Model.Player.Progress;
+using Alsanor.HiddenGame.Constants;
 
 namespace Alsanor.HiddenGame.Model.Player.Setting {
 	/// <summary>
 	/// Talking to a character costs one badge unless BadgesCost is set to something else.
 	/// </summary>
 	public class TalkToCharacterTask : BaseTask<TaskProgress<TalkToCharacterTask>, Character> {
-		public int _badges = 1;
+		public int _badges = GameConstants.DEFAULT_BADGES_COST;
 		public TalkToCharacterTask() {}
 		public TalkToCharacterTask(Episode episode) : base(episode) {}
 		public TalkToCharacterTask(Episode episode, Character item) : base(episode, item) {}
