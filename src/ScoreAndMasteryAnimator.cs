@@ -33,9 +33,9 @@ public class ScoreAndMasteryAnimator : MonoBehaviour
     public float ScoreAnimationDuration { get; set; }
 
 	/// <summary>
-	/// Returns time elapsed since the score count started, not the time left.
+	/// Returns time elapsed since the score count started.
 	/// </summary>
-	public float RemainingTime
+	public float ElapsedTime
 	{
 		get
         {

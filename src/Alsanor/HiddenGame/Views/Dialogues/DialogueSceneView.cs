@@ -203,8 +203,7 @@ namespace Alsanor.HiddenGame.Views.Dialogues
             // move the containerBG as well
             float distContainerBG =
                 (_canvas.GetComponent<CanvasScaler>().referenceResolution.x / (_backgroundContainer.transform.parent.localScale.x) / 2f);
-            var rt = UnityEngine.UI.Extensions.GetRectTransform(_backgroundContainer);
-            rt.anchoredPosition = rt.anchoredPosition.ReplaceX(isLeft ? -distContainerBG : distContainerBG);
+            _backgroundContainer.anchoredPosition = _backgroundContainer.anchoredPosition.ReplaceX(isLeft ? -distContainerBG : distContainerBG);
         }
 
         public void ShowClue(Sprite clueSprite)

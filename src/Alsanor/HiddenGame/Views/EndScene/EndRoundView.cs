@@ -287,11 +287,11 @@ namespace Alsanor.HiddenGame.Views.EndScene
         {
             if (_endRoundData.HaveTask)
             {
-                foreach(var trigger in _endRoundData.Task.Rewards)
+                foreach(var reward in _endRoundData.Task.Rewards)
                 {
                     // Task rewards fill slots from zero. _numberOfRewards stays the next free slot
                     // index for the puzzle and random rewards set up later.
-                    SetupReward(_numberOfRewards, trigger);
+                    SetupReward(_numberOfRewards, reward);
                     _numberOfRewards++;
                 }
             }
@@ -316,12 +316,12 @@ namespace Alsanor.HiddenGame.Views.EndScene
                 // to decide whether a rewards area is shown.
                 var rewards = _endRoundData.HOGameModel.Rewards.Where(r => r.Type != PlayerItem.Badge).ToList();
                 var i = 0;
-                foreach (var trigger in rewards)
+                foreach (var reward in rewards)
                 {
                     Sprite sprite = null;
-                    if(trigger.Type == PlayerItem.FilePart)
+                    if(reward.Type == PlayerItem.FilePart)
                     {
-                        sprite = _rewardIconLibrary[ICONS_PREFIX + trigger.Type.ToString()];
+                        sprite = _rewardIconLibrary[ICONS_PREFIX + reward.Type.ToString()];
                     }
                     SetupReward(_numberOfRewards, rewards[i]);
                     _randomRewardsList.Add(new System.Collections.Generic.KeyValuePair<LabelSprite, Sprite>(_rewardSprites[_numberOfRewards], sprite));

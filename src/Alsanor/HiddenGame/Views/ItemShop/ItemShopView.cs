@@ -390,8 +390,7 @@ namespace Alsanor.HiddenGame.Views.ItemShop
 
 		private Sprite GetProductIcon(string product)
 		{
-			var productIcon = ProductIcons.FirstOrDefault(i => i.name.StartsWith("icon_" + product));
-			return productIcon;
+			return ProductIcons.FirstOrDefault(i => i.name.StartsWith("icon_" + product));
 		}
 
 		private void HandleItemClicked(ShopEntry entry)

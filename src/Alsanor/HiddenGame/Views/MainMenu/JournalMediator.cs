@@ -185,10 +185,10 @@ namespace Alsanor.HiddenGame.Views.MainMenu
 			}
 			
 			View.UpdateTasks(episode.OpenTasks, GameState.UnlockedTasksToShow);
-			var episodeProgress = episode.Progress.GlobalEpisodeProgress.FinishedChallenges;
+			var finishedChallenges = episode.Progress.GlobalEpisodeProgress.FinishedChallenges;
 			// Thresholds on finished challenges: 2 finished gives first and second true and
 			// mastery false; 3 or more unlocks all.
-			View.UpdateChallengesAndMasteryUnlocks(episode.Progress.IsFinished, episodeProgress >= 1, episodeProgress >= 2, episodeProgress >= 3);
+			View.UpdateChallengesAndMasteryUnlocks(episode.Progress.IsFinished, finishedChallenges >= 1, finishedChallenges >= 2, finishedChallenges >= 3);
 		}
 
 		private IEnumerator UpdateEpisodeGateTask()

@@ -122,8 +122,7 @@ namespace Alsanor.HiddenGame.Views.MainMenu
 
 		public void UpdateEpisodeGateTask(ShowEpisodeGateTask task)
 		{
-			var taskItems = TaskItems;
-			foreach (var taskItem in taskItems)
+			foreach (var taskItem in TaskItems)
 			{
 				if (taskItem.Task is ShowEpisodeGateTask)
 				{

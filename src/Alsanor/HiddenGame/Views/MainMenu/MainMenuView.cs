@@ -51,13 +51,13 @@ namespace Alsanor.HiddenGame.Views.MainMenu
 		public SceneButtonView GetSceneButton( Scene scene )
 		{
 			// Returns null when no button has the scene's id.
-			return SceneButtons.FirstOrDefault( sbv => sbv.SceneId == scene.Id ) as SceneButtonView;
+			return SceneButtons.FirstOrDefault( sbv => sbv.SceneId == scene.Id );
 		}
 
 		public void ShowSceneProgressAnimation( HOGameModel hoGameModel, System.Action<int> onBadgeGained )
 		{
 			// First throws if no button matches the played scene.
-			var buttonView = SceneButtons.First( sbv => sbv.SceneId == hoGameModel.Scene.Id ) as SceneButtonView;
+			var buttonView = SceneButtons.First( sbv => sbv.SceneId == hoGameModel.Scene.Id );
 			StartCoroutine( buttonView.AnimateSceneProgress( hoGameModel, onBadgeGained, () => SendAnimationCompletedSignal() ) );
 		}
 
@@ -80,7 +80,7 @@ namespace Alsanor.HiddenGame.Views.MainMenu
 			float longestAnimationTime = 0f;
 			foreach( var scene in scenesToAnimate )
 			{
-				SceneButtonView buttonView = SceneButtons.FirstOrDefault( sbv => sbv.SceneId == scene.Id ) as SceneButtonView;
+				SceneButtonView buttonView = SceneButtons.FirstOrDefault( sbv => sbv.SceneId == scene.Id );
 				if( buttonView != null )
 				{
 					longestAnimationTime = Mathf.Max( longestAnimationTime, buttonView.AnimateSceneStatus( scene.Progress ) );
@@ -113,19 +113,19 @@ namespace Alsanor.HiddenGame.Views.MainMenu
 
 		public void ShowEpisodeMap( Episode episode, float scaleFactor )
 		{
-			if( ( episode.Data as EpisodeData ) == null )
+			if( episode.Data == null )
 			{
 				AlsanorDebug.LogError( string.Format( "EpisodeData for Episode {0} null!", episode.Id ) );
 				return;
 			}
 
-			EpisodeMapData episodeMapData = ( episode.Data as EpisodeData ).EpisodeMapData;
+			EpisodeMapData episodeMapData = episode.Data.EpisodeMapData;
 
 			// Stops at the shorter of the two arrays. Buttons beyond the position count keep their
 			// old id and position.
 			for( int i = 0; i < EpisodeMap.buttons.Length && i < episodeMapData.sceneButtonPositions.Length; ++i )
 			{
-				SceneButtonView sbv = EpisodeMap.buttons[i] as SceneButtonView;
+				SceneButtonView sbv = EpisodeMap.buttons[i];
 				// Ids are 1-based and match the button index: button 0 becomes "scene1".
 				sbv.SceneId = string.Format( "scene{0}", ( i + 1 ) );
 				sbv.transform.localPosition = episodeMapData.sceneButtonPositions[i] * scaleFactor;
@@ -138,7 +138,7 @@ namespace Alsanor.HiddenGame.Views.MainMenu
 		{
 			foreach( var sceneId in scenesToHighlight )
 			{
-				var buttonView = SceneButtons.FirstOrDefault( b => b.SceneId == sceneId ) as SceneButtonView;
+				var buttonView = SceneButtons.FirstOrDefault( b => b.SceneId == sceneId );
 				if( buttonView != null )
 				{
 					buttonView.Highlight();

@@ -36,8 +36,7 @@ namespace Alsanor.HiddenGame.Views.PlayerItemPopup
             }
 
             var textKey = TEXTKEY_PREFIX + messageType.ToString().ToLower() + "." + item.ToString().ToLower();
-            string formattedText = Localization.GetFormattedText(textKey, amount);
-            this.MessageText.text = MessageText.text = formattedText;
+            this.MessageText.text = Localization.GetFormattedText(textKey, amount);
             SkipText.gameObject.SetActive(skippable);
         }
 

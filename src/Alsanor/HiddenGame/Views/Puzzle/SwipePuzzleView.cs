@@ -99,7 +99,7 @@ namespace Alsanor.HiddenGame.Views.Puzzle
 
             // Multiplying a screen-space mouse position by this gives mask-texture pixels; for a
             // 1920 reference on a 960-wide screen at scale 1 it is 1920 / 960 * 0.1 = 0.2.
-            _inputToTexturePosition = (float)referenceResolution.x / Screen.width * _swipeMaskTextureScale;
+            _inputToTexturePosition = referenceResolution.x / Screen.width * _swipeMaskTextureScale;
 
             // Tile coordinates are centred on the canvas, so half the mask size is added to move
             // the origin to the mask's bottom-left corner.
@@ -204,8 +204,8 @@ namespace Alsanor.HiddenGame.Views.Puzzle
                 // swipe leaves a continuous trail rather than dots.
                 if (_lastPaintPosition != ZERO_POSITION)
                 {
-                    Vector2 dir = ((Vector2)mousePosition - _lastPaintPosition).normalized * _paintDistance;
-                    for (int i = 1; i < ((Vector2)mousePosition - _lastPaintPosition).magnitude / dir.magnitude; i++)
+                    Vector2 dir = (mousePosition - _lastPaintPosition).normalized * _paintDistance;
+                    for (int i = 1; i < (mousePosition - _lastPaintPosition).magnitude / dir.magnitude; i++)
                     {
                         Paint (_lastPaintPosition + i * dir);
                     }

@@ -99,7 +99,7 @@ namespace Alsanor.HiddenGame.Views.Puzzle
         private float[] _brushAlphaData;
         private float _inputToTexturePosition;
         
-        private List<FingerprintData> _fingerprintDates = new List<FingerprintData>();
+        private List<FingerprintData> _fingerprintData = new List<FingerprintData>();
         private Vector2 _lastPaintPosition = ZERO_POSITION;
         private PointerEventData _pointerEventData;
         private bool _swipeEnabled;
@@ -243,7 +243,7 @@ namespace Alsanor.HiddenGame.Views.Puzzle
                     Bounds = textureGlobalBounds,
                     TotalPixels = (int)(textureGlobalBounds.width * textureGlobalBounds.height)
                 };
-                _fingerprintDates.Add(fingerprintData);
+                _fingerprintData.Add(fingerprintData);
 
                 Image image = CreateGameObjectAndAttachImage(fingerprint, sprites, _fingerprintContainer);
                 int width = image.sprite.texture.width;
@@ -254,7 +254,7 @@ namespace Alsanor.HiddenGame.Views.Puzzle
 
                 // The first fingerprint reuses the highlight view set in the editor; each later
                 // one gets a clone under the same parent.
-                if (_fingerprintDates.Count > 1)
+                if (_fingerprintData.Count > 1)
                 {
                     GameObject clonedHighlightView = (GameObject)GameObject.Instantiate(_highlightedFingerprintView.gameObject);
                     clonedHighlightView.transform.SetParent(_highlightedFingerprintView.transform.parent);
@@ -282,7 +282,7 @@ namespace Alsanor.HiddenGame.Views.Puzzle
             }
 
             #endregion
-            _fingerprintsPuzzleHudView.SetupFingerprintIcons(_fingerprintDates.Count);
+            _fingerprintsPuzzleHudView.SetupFingerprintIcons(_fingerprintData.Count);
         }
 
         public override void StartPuzzle()
@@ -325,7 +325,7 @@ namespace Alsanor.HiddenGame.Views.Puzzle
         public void SetFingerprintUncovered(string Id)
         {
             // Unknown ids are ignored. Calling this twice for the same id adds its handlers again.
-            FingerprintData data = _fingerprintDates.FirstOrDefault(d => d.Id == Id);
+            FingerprintData data = _fingerprintData.FirstOrDefault(d => d.Id == Id);
 
             if (data != null)
             {
@@ -370,7 +370,7 @@ namespace Alsanor.HiddenGame.Views.Puzzle
             _swipeMaskTexture.Apply();
 
             int swipeMaskColorDataWidth = (int)_swipeBounds.width;
-            var toUpdate = _fingerprintDates.Where(d => !d.Uncovered);
+            var toUpdate = _fingerprintData.Where(d => !d.Uncovered);
             foreach (FingerprintData data in toUpdate)
             {
                 Rect dataBounds = data.Bounds;

@@ -19,9 +19,8 @@ namespace Alsanor.HiddenGame.Views.Puzzle.Timing
 			StartImagesContainer.gameObject.SetActive(false);
 			FinalImagesContainer.gameObject.SetActive(true);
 
-			var finalImagesContainerTransfrom = FinalImagesContainer.transform;
 			// Scale 2 is absolute, so a container at scale 1 doubles rather than growing by 2.
-			HOTween.To(finalImagesContainerTransfrom, 1f, new TweenParms()
+			HOTween.To(FinalImagesContainer.transform, 1f, new TweenParms()
 					   .Prop("localScale", 2)
 					   .Delay(delay));
 			HOTween.To(FinalImagesContainer, 1f, new TweenParms()
