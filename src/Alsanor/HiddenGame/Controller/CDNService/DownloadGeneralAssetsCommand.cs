@@ -128,8 +128,8 @@ namespace Alsanor.HiddenGame.Controller.CDNService
 		{
 			AlsanorDebug.LogWarning(EpisodeId);
 			ShowPopup(false);
-			// Retrying adds the progress handler again; ShowPopup(false) has already removed the
-			// background listener.
+			// StartDownloading adds the progress handler again, so the failed try's handler is
+			// removed first; ShowPopup(false) has already removed the background listener.
 			AAContentManager.ProgressUpdated -= HandleProgressUpdated;
 			StartDownloading();
 		}

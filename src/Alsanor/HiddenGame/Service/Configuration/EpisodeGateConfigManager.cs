@@ -73,8 +73,6 @@ namespace Alsanor.HiddenGame.Service.Configuration
         /// <param name="currentEpisodeId">Episode identifier.</param>
         public TimeSpan TimeUntilReleaseOfNextEpisode(string currentEpisodeId)
         {
-			// Uses the currentEpisodeId argument for the
-			// release date.
 			var releaseDateOfNextEpisode = EpisodeManager.GetNextEpisodeReleaseDate(currentEpisodeId);
 
             var ret = releaseDateOfNextEpisode - TimeService.CurrentTime;
