@@ -278,6 +278,7 @@ namespace HiddenGame.Tests
 				game.Host.Sbs.AddCommand("SetCash", 777);
 				game.Host.Sbs.AddCommand("Energy", 5);
 				game.Host.Sbs.AddCommand("Nonsense");
+				game.Host.Sbs.AddCommand("Nonsense", (object)"a \"quoted\" C:\\note");
 
 				game.Get<LoadMainMenuSceneSignal>().Dispatch();
 
@@ -290,6 +291,8 @@ namespace HiddenGame.Tests
 				Assert.Equal("not implemented", (string)commands[1]["result"]);
 				Assert.Equal(0, (int)commands[2]["completed_at"]);
 				Assert.Equal("doesn't exist", (string)commands[2]["result"]);
+				// A string with quotes and backslashes is read and written back as it was.
+				Assert.Equal("a \"quoted\" C:\\note", (string)commands[3]["args"][0]);
 			}
 		}
 

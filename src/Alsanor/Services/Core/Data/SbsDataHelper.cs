@@ -58,10 +58,13 @@ namespace Alsanor.Services.Core.Data{
 		}
 
 		/// <summary>
-		/// Unescapes first, then strips one quote at each end. Example: a string value "x\"y"
-		/// becomes x"y, while an object value {"a":1} passes through unchanged.
+		/// A string value is unescaped, then loses one quote at each end. Example: a string value
+		/// "x\"y" becomes x"y, while an object value {"a":"x\"y"} passes through unchanged.
 		/// </summary>
 		public static string NormalizeParsedData(string data){
+			if(!doubleQuoteBeginning.IsMatch(data)){
+				return data;
+			}
 			string normalizedData = Regex.Unescape(data);
 			normalizedData = doubleQuoteBeginning.Replace(normalizedData, string.Empty);
 			normalizedData = doubleQuoteEnd.Replace(normalizedData, string.Empty);

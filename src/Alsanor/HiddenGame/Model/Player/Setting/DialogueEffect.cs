@@ -6,7 +6,6 @@ namespace Alsanor.HiddenGame.Model.Player.Setting
     /// Visual effect played during a dialogue line.
     /// </summary>
     None,
-    Shake,
-    NONE = None
+    Shake
   }
 }
