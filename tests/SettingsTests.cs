@@ -74,6 +74,10 @@ namespace HiddenGame.Tests
 				game.Get<SetLanguageSignal>().Dispatch(SystemLanguage.French);
 				Assert.True(game.RunUntil(() => Localization.GetText("oberon_part1.find_knife.Name") == "Search the theatre"));
 				Assert.Equal("Investigate", Localization.GetText("findclueinscenetask.button"));
+
+				// An episode without text files keeps none of the last episode's texts.
+				Localization.LoadEpisode("oberon_part3");
+				Assert.True(game.RunUntil(() => Localization.GetText("oberon_part1.find_knife.Name") == "oberon_part1.find_knife.Name"));
 			}
 		}
 	}

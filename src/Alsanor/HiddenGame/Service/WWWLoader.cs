@@ -68,6 +68,10 @@ namespace Alsanor.HiddenGame.Service
 			    callback(result);
 
 		    };
+		    promise.OnFailed += (Exception error) =>
+		    {
+			    callback(null);
+		    };
 	    }
 	    public void LoadBytesAsync(string relativeUrl, int timeoutInSeconds, Action<byte[]> callback)
 	    {
@@ -143,8 +147,7 @@ namespace Alsanor.HiddenGame.Service
 				else 
 				{
 					AlsanorDebug.LogWarning (www.error, url);
-				    // Unlike the other loaders, a text failure rejects the promise instead of
-				    // calling back with null.
+				    // A text failure rejects the promise; LoadTextAsync then calls back with null.
 				    throw new WWWException(www.error + "|" + url);
 				}
 			}

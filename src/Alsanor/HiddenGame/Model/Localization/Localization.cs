@@ -106,8 +106,8 @@ namespace Alsanor.HiddenGame.Model.Localization
 		/// <summary>
 		/// Loads the episode's texts in the current language, from the app for a bundled episode
 		/// and from the download cache otherwise. The English texts are read first and the
-		/// language's replace them once read, so English stands in for a missing language: the
-		/// loaders call back only for a file that was read.
+		/// language's replace them once read, so English stands in for a missing language; with no
+		/// English file the episode has no texts of its own.
 		/// </summary>
 		public static void LoadEpisode(string episodeId)
 		{
