@@ -16,7 +16,7 @@ namespace Alsanor.HiddenGame.Model.Player.Setting
 		public DialogueLine.ChoiceType Choice {get; set;}
 		
 		public Speaker[] Speakers;
-		public DialogueEffect playEffect = DialogueEffect.NONE;
+		public DialogueEffect playEffect = DialogueEffect.None;
 		
 		private string _showOnlyInCaseOfOption;
 		public string ShowOnlyInCaseOfOption 
