@@ -131,6 +131,7 @@ namespace HiddenGame.Tests
 				// A player who declined the rating is not asked again on the same version.
 				game.Player.RateApp = RateApp.No;
 				game.Get<SaveCurrentPlayerSignal>().Dispatch();
+				Assert.True(game.RunUntil(() => game.Get<IStorageService>().LoadPlayer()?.RateApp == RateApp.No));
 				game = game.Restart();
 				Assert.True(game.RunUntilStarted(MainView.MainMenuScene));
 				Assert.Equal(RateApp.No, game.Player.RateApp);
@@ -214,6 +215,7 @@ namespace HiddenGame.Tests
 				Assert.True(tasks.Single(t => t.Id == "talk_ben").Progress.Completed);
 				Assert.False(tasks.Single(t => t.Id == "find_letter").Progress.Completed);
 				Assert.Equal(cash + 10, game.Player.Cash);
+				Assert.True(game.RunUntil(() => game.Get<IStorageService>().LoadPlayer()?.Cash == cash + 10));
 
 				game = game.Restart();
 				Assert.True(game.RunUntilStarted(MainView.MainMenuScene));
